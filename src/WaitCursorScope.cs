@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Forms;
+
+public sealed class WaitCursorScope : IDisposable
+{
+
+    public WaitCursorScope()
+    {
+        SetWaitCursor(true);
+    }
+
+    public void Dispose()
+    {
+        SetWaitCursor(false);
+    }
+
+    [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage")]
+    private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wp, IntPtr lp);
+
+    public static bool IsWaitCursorShown()
+    {
+        return Application.UseWaitCursor;
+    }
+
+    public static void SetWaitCursor(bool value)
+    {
+        if (value == Application.UseWaitCursor)
+            return;
+        Application.UseWaitCursor = value;
+        var form = Form.ActiveForm;
+        if (form != null)
+        {
+            var handle = form.Handle;
+            SendMessage(form.Handle, 0x20, form.Handle, (IntPtr)1);
+        }
+    }
+}
