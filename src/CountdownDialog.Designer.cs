@@ -9,7 +9,7 @@ public sealed partial class CountdownDialog : Form {
 
     public CountdownDialog() {
         this.InitializeComponent();
-        this.SetChoice( CountdownDialog.CountdownMode.Abort );
+        this.SetChoice( CountdownDialog.CountdownMode.Cancel );
     }
 
     public int GetCount() {
@@ -126,11 +126,11 @@ public sealed partial class CountdownDialog : Form {
         this.okButton.UseVisualStyleBackColor = true;
         this.okButton.Click += ( sender, e ) => {
             if( this.cancelAllRadio.Checked ) {
-                this.SetChoice( CountdownDialog.CountdownMode.CancelAll );
+                this.SetChoice( CountdownDialog.CountdownMode.SetAsDefaultPeriod );
             } else if( this.cancelOneRadio.Checked ) {
-                this.SetChoice( CountdownDialog.CountdownMode.CancelOne );
+                this.SetChoice( CountdownDialog.CountdownMode.SetAsDefaultDate );
             } else if( this.dontRescheduleRadio.Checked ) {
-                this.SetChoice( CountdownDialog.CountdownMode.DontReschedule );
+                this.SetChoice( CountdownDialog.CountdownMode.ThisItemOnly );
             }
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.Close();
@@ -149,7 +149,7 @@ public sealed partial class CountdownDialog : Form {
         this.cancelButton.Text = Localizer.GetString(910207180);
         this.cancelButton.UseVisualStyleBackColor = true;
         this.cancelButton.Click += ( sender, e ) => {
-            this.SetChoice( CountdownDialog.CountdownMode.Abort );
+            this.SetChoice( CountdownDialog.CountdownMode.Cancel );
             this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.Close();
         };

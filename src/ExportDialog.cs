@@ -131,12 +131,12 @@ public sealed class ExportDialog : BaseForm
 				foreach (Record l in this.objekte)
 				{
 					//Ist aufgrund des Zeitraums und des Suchbegriffs zutreffend
-					if (zeitraum.Includes(l.GetValue(Localizer.GetString(910209075))) && this.venwaltung.MatchesSearchTerms(l, Suchbegriff))
+					if (zeitraum.Includes(l.Get(Localizer.GetString(910209075))) && this.venwaltung.MatchesSearchTerms(l, Suchbegriff))
 					{
 						this.anzeigeObjekte.Add(l);
 						// Only a record whose 910209058 value equals the search text exactly
 						// becomes the one that is selected after the search.
-						if (l.GetValue(Localizer.GetString(910209058)) == Suchbegriff)
+						if (l.Get(Localizer.GetString(910209058)) == Suchbegriff)
 						{
 							this.fokusObjekt = l;
 						}
@@ -149,11 +149,11 @@ public sealed class ExportDialog : BaseForm
 				Dictionary<string, int> anzahlen = new Dictionary<string, int>();
 				foreach (Record l in this.objekte)
 				{
-					if (zeitraum.Includes(l.GetValue(Localizer.GetString(910209075))))
+					if (zeitraum.Includes(l.Get(Localizer.GetString(910209075))))
 					{
 						// Keys are trimmed, so values that differ only in surrounding spaces count
 						// as one group.
-						string schluessel = (this.rbHinterlegtgruppenAlle.Checked ? l.GetValue(Localizer.GetString(910209266)) : l.GetValue(Localizer.GetString(910209058))).Trim();
+						string schluessel = (this.rbHinterlegtgruppenAlle.Checked ? l.Get(Localizer.GetString(910209266)) : l.Get(Localizer.GetString(910209058))).Trim();
 						int anzahl;
 						if (anzahlen.TryGetValue(schluessel, out anzahl))
 						{
@@ -172,21 +172,21 @@ public sealed class ExportDialog : BaseForm
 					Record eintrag = new Record(Localizer.GetString(910210954));
 					if (this.rbObjektNachname.Checked)
 					{
-						eintrag.SetValue(Localizer.GetString(910209058), paar.Key);
-						Record tag = this.venwaltung.Tags.Get(paar.Key);
-						eintrag.SetValue(Localizer.GetString(910209289), tag.GetValue(Localizer.GetString(910209289)));
-						eintrag.SetValue(Localizer.GetString(910210946), tag.GetValue(Localizer.GetString(910210946)));
+						eintrag.Set(Localizer.GetString(910209058), paar.Key);
+						Record tag = this.venwaltung.Tags.GetEntry(paar.Key);
+						eintrag.Set(Localizer.GetString(910209289), tag.Get(Localizer.GetString(910209289)));
+						eintrag.Set(Localizer.GetString(910210946), tag.Get(Localizer.GetString(910210946)));
 					}
 					else
 					{
-						eintrag.SetValue(Localizer.GetString(910209266), paar.Key);
-						eintrag.SetValue(Localizer.GetString(910209244), this.venwaltung.Folders.Get(paar.Key).GetValue(Localizer.GetString(910209244)));
+						eintrag.Set(Localizer.GetString(910209266), paar.Key);
+						eintrag.Set(Localizer.GetString(910209244), this.venwaltung.Folders.GetEntry(paar.Key).Get(Localizer.GetString(910209244)));
 					}
 					// The search is matched before the count is set, so the count is never
 					// searched.
 					if (this.venwaltung.MatchesSearchTerms(eintrag, Suchbegriff))
 					{
-						eintrag.SetValue(Localizer.GetString(910210966), paar.Value.ToString());
+						eintrag.Set(Localizer.GetString(910210966), paar.Value.ToString());
 						this.anzeigeObjekte.Add(eintrag);
 					}
 				}
@@ -228,13 +228,13 @@ public sealed class ExportDialog : BaseForm
 		if (this.rbNachDatum.Checked)
 		{
 			spalten.AddRange(new string[] {
-				l.GetValue(Localizer.GetString(910209058)),
-				l.GetValue(Localizer.GetString(910209289)),
-				l.GetValue(Localizer.GetString(910210946)),
-				l.GetValue(Localizer.GetString(910209075)),
-				l.GetValue(Localizer.GetString(910209866)),
-				l.GetValue(Localizer.GetString(910209054)),
-				l.GetValue(Localizer.GetString(910210635)),
+				l.Get(Localizer.GetString(910209058)),
+				l.Get(Localizer.GetString(910209289)),
+				l.Get(Localizer.GetString(910210946)),
+				l.Get(Localizer.GetString(910209075)),
+				l.Get(Localizer.GetString(910209866)),
+				l.Get(Localizer.GetString(910209054)),
+				l.Get(Localizer.GetString(910210635)),
 			});
 			// An empty 910209866 value marks the row as expired when 910209054 is expired.
 			// Otherwise the row is overdue when 910209866 is later than 910209054. Only this view
@@ -251,29 +251,29 @@ public sealed class ExportDialog : BaseForm
 		else if (this.rbAlleNachDatum.Checked)
 		{
 			spalten.AddRange(new string[] {
-				l.GetValue(Localizer.GetString(910209058)),
-				l.GetValue(Localizer.GetString(910209289)),
-				l.GetValue(Localizer.GetString(910210946)),
-				l.GetValue(Localizer.GetString(910209075)),
-				l.GetValue(Localizer.GetString(910209054)),
-				l.GetValue(Localizer.GetString(910210635)),
+				l.Get(Localizer.GetString(910209058)),
+				l.Get(Localizer.GetString(910209289)),
+				l.Get(Localizer.GetString(910210946)),
+				l.Get(Localizer.GetString(910209075)),
+				l.Get(Localizer.GetString(910209054)),
+				l.Get(Localizer.GetString(910210635)),
 			});
 		}
 		else if (this.rbObjektNachname.Checked)
 		{
 			spalten.AddRange(new string[] {
-				l.GetValue(Localizer.GetString(910209058)),
-				l.GetValue(Localizer.GetString(910209289)),
-				l.GetValue(Localizer.GetString(910210946)),
-				l.GetValue(Localizer.GetString(910210966)),
+				l.Get(Localizer.GetString(910209058)),
+				l.Get(Localizer.GetString(910209289)),
+				l.Get(Localizer.GetString(910210946)),
+				l.Get(Localizer.GetString(910210966)),
 			});
 		}
 		else if (this.rbHinterlegtgruppenAlle.Checked)
 		{
 			spalten.AddRange(new string[] {
-				l.GetValue(Localizer.GetString(910209266)),
-				l.GetValue(Localizer.GetString(910209244)),
-				l.GetValue(Localizer.GetString(910210966)),
+				l.Get(Localizer.GetString(910209266)),
+				l.Get(Localizer.GetString(910209244)),
+				l.Get(Localizer.GetString(910210966)),
 			});
 		}
 
@@ -359,7 +359,7 @@ public sealed class ExportDialog : BaseForm
 					break;
 				default:
 					schluessel = Localizer.GetString(910209058);
-					modus = RecordComparer.SortMode.Natural;
+					modus = RecordComparer.SortMode.Number;
 					break;
 			}
 		}
@@ -384,11 +384,11 @@ public sealed class ExportDialog : BaseForm
 					break;
 				case 3:
 					schluessel = Localizer.GetString(910210966);
-					modus = RecordComparer.SortMode.Natural;
+					modus = RecordComparer.SortMode.Number;
 					break;
 				default:
 					schluessel = this.rbHinterlegtgruppenAlle.Checked ? Localizer.GetString(910209266) : Localizer.GetString(910209058);
-					modus = RecordComparer.SortMode.Natural;
+					modus = RecordComparer.SortMode.Number;
 					break;
 			}
 		}
@@ -465,7 +465,7 @@ public sealed class ExportDialog : BaseForm
 	{
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
-			UiHelper.OpenListWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].GetValue(Localizer.GetString(910209058)));
+			UiHelper.OpenListWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
 			// Searched again so that changes made in the opened tool show up.
 			this.suchergebnisse_initalisieren();
 		}
@@ -474,7 +474,7 @@ public sealed class ExportDialog : BaseForm
 	{
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
-			UiHelper.OpenToolWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].GetValue(Localizer.GetString(910209058)));
+			UiHelper.OpenToolWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
 			this.suchergebnisse_initalisieren();
 		}
 	}
@@ -484,7 +484,7 @@ public sealed class ExportDialog : BaseForm
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
 			bool nachOrdner = this.rbHinterlegtgruppenAlle.Checked;
-			string name = this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].GetValue(Localizer.GetString(910209058));
+			string name = this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058));
 			UiHelper.OpenNoteWith(true, nachOrdner ? name : null, nachOrdner ? null : name);
 		}
 	}
@@ -495,11 +495,11 @@ public sealed class ExportDialog : BaseForm
 		{
 			if (this.rbHinterlegtgruppenAlle.Checked)
 			{
-				UiHelper.OpenChildForm(true).SelectFirstView(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].GetValue(Localizer.GetString(910209266)));
+				UiHelper.OpenChildForm(true).SelectFirstView(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209266)));
 			}
 			else
 			{
-				UiHelper.OpenChildForm(true).SelectSecondView(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].GetValue(Localizer.GetString(910209058)));
+				UiHelper.OpenChildForm(true).SelectSecondView(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
 			}
 		}
 	}
@@ -509,10 +509,11 @@ public sealed class ExportDialog : BaseForm
 	{
 		this.objektListe.BeginUpdate();
 		// Setting the size to 0 first keeps the list from asking for rows while its columns are
-		// rebuilt. Clear also removes the columns.
+		// rebuilt. A virtual list holds no items, so only the columns are cleared: Mono refuses
+		// Items.Clear on a virtual list.
 		this.objektListe.VirtualListSize = 0;	//Alle bisherigen Elemente entfernen lassen
 		this.anzahlLabel.Text = String.Empty;
-		this.objektListe.Clear();
+		this.objektListe.Columns.Clear();
 
 		//Spalten bilden
 		List<string> spaltenNamen = new List<string>();
@@ -558,8 +559,9 @@ public sealed class ExportDialog : BaseForm
 		//Breite anpassen
 		foreach (ColumnHeader ch in this.objektListe.Columns)
 		{
-			// A width of -2 sizes each column to its header text.
-			ch.Width = -2;
+			// Each column is sized to its header text. A width of -2 does that on Windows, but
+			// Mono also measures the items for it, which a virtual list cannot enumerate.
+			ch.Width = TextRenderer.MeasureText(ch.Text, this.objektListe.Font).Width + 5;
 		}
 
 		//fertig
@@ -677,7 +679,7 @@ public sealed class ExportDialog : BaseForm
 			bool auswahl = this.objektListe.SelectedIndices.Count > 0;
 			if (auswahl) {
 				if (!this.rbHinterlegtgruppenAlle.Checked) {
-					Record l = this.venwaltung.FindFolder(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].GetValue(Localizer.GetString(910209058)));
+					Record l = this.venwaltung.FindFolder(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
 					this.abbestellen.Enabled =
 					this.bestellen.Enabled = 
 					!(null == l);
@@ -832,7 +834,7 @@ public sealed class ExportDialog : BaseForm
 		// clearSearch
 		// 
 		this.clearSearch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-		this.clearSearch.BackgroundImage = (System.Drawing.Image)Resources.ClearTextImage();
+		this.clearSearch.BackgroundImage = (System.Drawing.Image)Resources.GetClearImage();
 		this.clearSearch.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 		this.clearSearch.Location = new System.Drawing.Point(258, 40);
 		this.clearSearch.Name = Localizer.GetString(910209481);
@@ -871,7 +873,7 @@ public sealed class ExportDialog : BaseForm
 		this.Controls.Add(this.rbNachDatum);
 		this.Controls.Add(this.loeschen);
 		this.Controls.Add(this.suchen);
-		this.Icon = Resources.ApplicationIcon();
+		this.Icon = Resources.GetIcon();
 		this.MinimumSize = new System.Drawing.Size(524, 189);
 		this.Name = Localizer.GetString(910211115);
 		this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;

@@ -39,7 +39,7 @@ internal static class Licensing
     {
         try
         {
-            using (EncryptedFileReader reader = new EncryptedFileReader(AccessMode.User, _fileName))
+            using (EncryptedFileReader reader = new EncryptedFileReader(AccessMode.CurrentUser, _fileName))
             {
                 SetRegistrationCode(StringCipher.Decrypt(reader.ReadLine(), GetHardwareId()));
                 SetState(Evaluate(StringCipher.Decrypt(reader.ReadLine(), GetHardwareId() + GetRegistrationCode())));
@@ -57,7 +57,7 @@ internal static class Licensing
     {
         try
         {
-            using (SecureFileWriter writer = new SecureFileWriter(AccessMode.User, _fileName))
+            using (SecureFileWriter writer = new SecureFileWriter(AccessMode.CurrentUser, _fileName))
             {
                 writer.WriteLine(StringCipher.Encrypt(registrationCode, GetHardwareId()));
                 writer.WriteLine(StringCipher.Encrypt(key, GetHardwareId() + registrationCode));

@@ -177,7 +177,7 @@ public sealed class MainForm3 : BaseForm
         this.Controls.Add(this.listButton);
         this.Controls.Add(this.noteButton);
         this.Controls.Add(this.mainButton);
-        this.Icon = Resources.bc();
+        this.Icon = Resources.GetIcon();
         this.MaximizeBox = false;
         this.MaximumSize = new System.Drawing.Size(137, 481);
         this.MinimumSize = new System.Drawing.Size(137, 481);
@@ -326,11 +326,11 @@ public sealed class MainForm3 : BaseForm
         // store rather than the changed record.
         statisticsLabel.Text = string.Concat(new object[]
         {
-            vault.Tags.je(),
+            vault.Tags.CountEntries(),
             Localizer.GetString(910210393),
-            vault.Items.je(),
+            vault.Items.CountEntries(),
             Localizer.GetString(910210345),
-            vault.Folders.je(),
+            vault.Folders.CountEntries(),
             Localizer.GetString(910210354)
         });
 

@@ -31,8 +31,8 @@ internal sealed partial class RecordComparer : System.Collections.Generic.ICompa
 
     public int Compare(Record left, Record right)
     {
-        string text = left.GetValue(this.fieldName);
-        string text2 = right.GetValue(this.fieldName);
+        string text = left.Get(this.fieldName);
+        string text2 = right.Get(this.fieldName);
         // Empty values ignore the ascending flag. They go before filled ones, or after them in
         // Date mode, in either direction.
         if (text.Length == 0)

@@ -147,7 +147,7 @@ public sealed class SaveDialog : BaseForm {
 
 					// An exact name match is remembered so it can be preselected. If several
 					// records match, the last one wins.
-					if (record.GetName() == filter) {
+					if (record.GetKey() == filter) {
 						this.rightMatch = record;
 					}
 				}
@@ -165,11 +165,11 @@ public sealed class SaveDialog : BaseForm {
 			this.leftMatch = null;
 			this.leftMatchIndex = 0;
 
-			foreach (Record record in this.vault.Folders.GetAll()) {
+			foreach (Record record in this.vault.Folders.GetAllEntries()) {
 				if (this.vault.MatchesSearchTerms(record, filter)) {
 					this.leftRecords.Add(record);
 
-					if (record.GetName() == filter) {
+					if (record.GetKey() == filter) {
 						this.leftMatch = record;
 					}
 				}
@@ -221,7 +221,7 @@ public sealed class SaveDialog : BaseForm {
 			this.leftAscending = true;
 		}
 
-		this.leftComparer = new RecordComparer((column == 0 ? Localizer.GetString(910212955) : Localizer.GetString(910209244)), (column == 0 ? RecordComparer.SortMode.Alphabetic : RecordComparer.SortMode.Numeric), this.leftAscending);
+		this.leftComparer = new RecordComparer((column == 0 ? Localizer.GetString(910212955) : Localizer.GetString(910209244)), (column == 0 ? RecordComparer.SortMode.Text : RecordComparer.SortMode.Number), this.leftAscending);
 		this.leftRecords.Sort(this.leftComparer);
 	}
 
@@ -232,7 +232,7 @@ public sealed class SaveDialog : BaseForm {
 			this.rightAscending = true;
 		}
 
-		this.rightComparer = new RecordComparer((column == 0 ? Localizer.GetString(910212955) : Localizer.GetString(910209289)), (column == 0 ? RecordComparer.SortMode.Alphabetic : RecordComparer.SortMode.Numeric), this.rightAscending);
+		this.rightComparer = new RecordComparer((column == 0 ? Localizer.GetString(910212955) : Localizer.GetString(910209289)), (column == 0 ? RecordComparer.SortMode.Text : RecordComparer.SortMode.Number), this.rightAscending);
 		this.rightRecords.Sort(this.rightComparer);
 	}
 
@@ -265,8 +265,8 @@ public sealed class SaveDialog : BaseForm {
 				}
 				Record right = this.rightRecords[this.rightList.SelectedIndices[0]];
 				Record left = this.leftRecords[this.leftList.SelectedIndices[0]];
-				Record added = this.vault.AddItem(right.GetName(), left.GetName(), this.expiryPicker.Value.Date);
-				this.logBox.AppendText(Localizer.GetString(910207541) + left.GetValue(Localizer.GetString(910209244)) + Localizer.GetString(910209894) + left.GetName() + Localizer.GetString(910207502) + right.GetValue(Localizer.GetString(910209289)) + Localizer.GetString(910209202) + right.GetName() + Localizer.GetString(910207516) + added.GetValue(Localizer.GetString(910209054)) + Localizer.GetString(910207725));
+				Record added = this.vault.AddItem(right.GetKey(), left.GetKey(), this.expiryPicker.Value.Date);
+				this.logBox.AppendText(Localizer.GetString(910207541) + left.Get(Localizer.GetString(910209244)) + Localizer.GetString(910209894) + left.GetKey() + Localizer.GetString(910207502) + right.Get(Localizer.GetString(910209289)) + Localizer.GetString(910209202) + right.GetKey() + Localizer.GetString(910207516) + added.Get(Localizer.GetString(910209054)) + Localizer.GetString(910207725));
 				// With ThisItemOnly, the picker returns to the stored default, so the one-off date
 				// is not used for the next pair.
 				if (dialog.GetChoice() == CountdownDialog.CountdownMode.ThisItemOnly) {
@@ -351,15 +351,15 @@ public sealed class SaveDialog : BaseForm {
 			}
 			if (e.ItemIndex < this.leftRecords.Count) {
 				Record record = this.leftRecords[e.ItemIndex];
-				e.Item = new ListViewItem(new string[] {record.GetName(), record.GetValue(Localizer.GetString(910209244))});
+				e.Item = new ListViewItem(new string[] {record.GetKey(), record.Get(Localizer.GetString(910209244))});
 				if (object.ReferenceEquals(record, this.leftMatch)) {
 					this.leftMatchIndex = e.ItemIndex;
 				}
-				int width = TextRenderer.MeasureText(record.GetName(), this.leftList.Font).Width + 5;
+				int width = TextRenderer.MeasureText(record.GetKey(), this.leftList.Font).Width + 5;
 				if (width > this.leftList.Columns[0].Width) {
 					this.leftList.Columns[0].Width = width;
 				}
-				width = TextRenderer.MeasureText(record.GetValue(Localizer.GetString(910209244)), this.leftList.Font).Width + 5;
+				width = TextRenderer.MeasureText(record.Get(Localizer.GetString(910209244)), this.leftList.Font).Width + 5;
 				if (width > this.leftList.Columns[1].Width) {
 					this.leftList.Columns[1].Width = width;
 				}
@@ -396,15 +396,15 @@ public sealed class SaveDialog : BaseForm {
 			int index = e.ItemIndex;
 			if (index < this.rightRecords.Count) {
 				Record record = this.rightRecords[e.ItemIndex];
-				e.Item = new ListViewItem(new string[] {record.GetName(), record.GetValue(Localizer.GetString(910209289))});
+				e.Item = new ListViewItem(new string[] {record.GetKey(), record.Get(Localizer.GetString(910209289))});
 				if (object.ReferenceEquals(record, this.rightMatch)) {
 					this.rightMatchIndex = e.ItemIndex;
 				}
-				int width = TextRenderer.MeasureText(record.GetName(), this.rightList.Font).Width + 5;
+				int width = TextRenderer.MeasureText(record.GetKey(), this.rightList.Font).Width + 5;
 				if (width > this.rightList.Columns[0].Width) {
 					this.rightList.Columns[0].Width = width;
 				}
-				width = TextRenderer.MeasureText(record.GetValue(Localizer.GetString(910209289)), this.rightList.Font).Width + 5;
+				width = TextRenderer.MeasureText(record.Get(Localizer.GetString(910209289)), this.rightList.Font).Width + 5;
 				if (width > this.rightList.Columns[1].Width) {
 					this.rightList.Columns[1].Width = width;
 				}
@@ -539,7 +539,7 @@ public sealed class SaveDialog : BaseForm {
 		this.CancelButton = this.cancelButton;
 		this.ClientSize = new Size(550, 213);
 		this.Controls.Add(this.splitContainer);
-		this.Icon = Resources.GetAppIcon();
+		this.Icon = Resources.GetIcon();
 		this.MaximizeBox = false;
 		this.MinimizeBox = false;
 		this.MinimumSize = new Size(486, 199);

@@ -54,6 +54,11 @@ public sealed class Vault
         Tags.AddEntryAdded(new Catalog.InsertHandler(OnRecordDeleted));
         Tags.AddEntryUpdated(new Catalog.UpdateHandler(OnRecordDeleted));
         Tags.AddEntryRemoved(new Catalog.DeleteHandler(OnRecordDeleted));
+        // The snapshots copy tag and folder fields and list the free tags, so they follow these
+        // catalogs as well as Items.
+        Tags.AddEntryAdded(new Catalog.InsertHandler(OnItemsChanged));
+        Tags.AddEntryUpdated(new Catalog.UpdateHandler(OnItemsChanged));
+        Tags.AddEntryRemoved(new Catalog.DeleteHandler(OnItemsChanged));
 
         Tags.RemoveElementName(Localizer.GetString(910209289));
         Tags.RemoveElementName(Localizer.GetString(910210946));
@@ -67,6 +72,9 @@ public sealed class Vault
         Folders.AddEntryUpdated(new Catalog.UpdateHandler(OnRecordUpdated));
         Folders.AddEntryRemoved(new Catalog.DeleteHandler(OnRecordUpdated));
         Folders.LoadFromXml(Localizer.GetString(910206864), true);
+        Folders.AddEntryAdded(new Catalog.InsertHandler(OnItemsChanged));
+        Folders.AddEntryUpdated(new Catalog.UpdateHandler(OnItemsChanged));
+        Folders.AddEntryRemoved(new Catalog.DeleteHandler(OnItemsChanged));
 
         Folders.RemoveElementName(Localizer.GetString(910209244));
         Folders.AddElementName(Localizer.GetString(910206566));
@@ -101,7 +109,7 @@ public sealed class Vault
         if (Settings.GetEntry(Localizer.GetString(910206534)) == null)
         {
             var record = new Record(Localizer.GetString(910206534));
-            record.hr(Localizer.GetString(910206549), Localizer.GetString(910206498));
+            record.Set(Localizer.GetString(910206549), Localizer.GetString(910206498));
             Settings.AddEntry(record);
         }
     }
@@ -259,8 +267,8 @@ public sealed class Vault
         // axes. int.Parse throws if the stored text is not an invariant-culture integer.
         Record record = GetInstance().Settings.GetEntry(typeof(T).ToString());
         if (record == null) return null;
-        string text = record.hs(Localizer.GetString(910206523)) ?? Localizer.GetString(910206515);
-        string text2 = record.hs(Localizer.GetString(910206475)) ?? Localizer.GetString(910206515);
+        string text = record.Get(Localizer.GetString(910206523)) ?? Localizer.GetString(910206515);
+        string text2 = record.Get(Localizer.GetString(910206475)) ?? Localizer.GetString(910206515);
         return new Point(int.Parse(text, CultureInfo.InvariantCulture), int.Parse(text2, CultureInfo.InvariantCulture));
     }
     private void SetPosition<T>(Point position)
@@ -273,8 +281,8 @@ public sealed class Vault
         {
             GetInstance().Settings.Put(text, (record = new Record(text)));
         }
-        record.hr(Localizer.GetString(910206523), position.X.ToString(CultureInfo.InvariantCulture));
-        record.hr(Localizer.GetString(910206475), position.Y.ToString(CultureInfo.InvariantCulture));
+        record.Set(Localizer.GetString(910206523), position.X.ToString(CultureInfo.InvariantCulture));
+        record.Set(Localizer.GetString(910206475), position.Y.ToString(CultureInfo.InvariantCulture));
     }
 
     //Groesse Holder
@@ -282,8 +290,8 @@ public sealed class Vault
     {
         Record record = GetInstance().Settings.GetEntry(typeof(T).ToString());
         if (record == null) return null;
-        string text = record.hs(Localizer.GetString(910206467)) ?? Localizer.GetString(910206515);
-        string text2 = record.hs(Localizer.GetString(910206487)) ?? Localizer.GetString(910206515);
+        string text = record.Get(Localizer.GetString(910206467)) ?? Localizer.GetString(910206515);
+        string text2 = record.Get(Localizer.GetString(910206487)) ?? Localizer.GetString(910206515);
         return new Size(int.Parse(text, CultureInfo.InvariantCulture), int.Parse(text2, CultureInfo.InvariantCulture));
     }
     private void SetDimensions<T>(Size size)
@@ -294,8 +302,8 @@ public sealed class Vault
         {
             GetInstance().Settings.Put(text, (record = new Record(text)));
         }
-        record.hr(Localizer.GetString(910206467), size.Width.ToString(CultureInfo.InvariantCulture));
-        record.hr(Localizer.GetString(910206487), size.Height.ToString(CultureInfo.InvariantCulture));
+        record.Set(Localizer.GetString(910206467), size.Width.ToString(CultureInfo.InvariantCulture));
+        record.Set(Localizer.GetString(910206487), size.Height.ToString(CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -305,7 +313,7 @@ public sealed class Vault
     {
         // The stored text is a whole number of days, e.g. "14" gives a span of 14 days. This
         // throws if the entry holds anything int.Parse rejects.
-        return new TimeSpan(int.Parse(GetInstance().Settings.GetEntry(Localizer.GetString(910206534)).hs(Localizer.GetString(910206549))), 0, 0, 0, 0);
+        return new TimeSpan(int.Parse(GetInstance().Settings.GetEntry(Localizer.GetString(910206534)).Get(Localizer.GetString(910206549))), 0, 0, 0, 0);
     }
 
     /// <summary>
@@ -314,7 +322,7 @@ public sealed class Vault
     public void SetSessionLength(TimeSpan length)
     {
         // Only whole days are kept: a span of 36 hours is stored as "1".
-        GetInstance().Settings.GetEntry(Localizer.GetString(910206534)).hr(Localizer.GetString(910206549), length.Days.ToString());
+        GetInstance().Settings.GetEntry(Localizer.GetString(910206534)).Set(Localizer.GetString(910206549), length.Days.ToString());
     }
 
     /// <summary>
@@ -364,7 +372,7 @@ public sealed class Vault
         Record record = Items.FindFirstTwo(filter, filter2);
         if (record != null)
         {
-            return Folders.GetEntry(record.hs(Localizer.GetString(910209266)));
+            return Folders.GetEntry(record.Get(Localizer.GetString(910209266)));
         }
         return null;
     }
@@ -380,7 +388,7 @@ public sealed class Vault
         {
             // Adds one entry per open item, so a tag with two open items in the folder appears
             // twice.
-            list.Add(Tags.GetEntry(element.hs(Localizer.GetString(910209058))));
+            list.Add(Tags.GetEntry(element.Get(Localizer.GetString(910209058))));
         }
         return list;
     }
@@ -420,7 +428,7 @@ public sealed class Vault
     {
         try
         {
-            return DateTime.Parse(Items.GetAllEntries()[0].hs(Localizer.GetString(910209075))).Year;
+            return DateTime.Parse(Items.GetAllEntries()[0].Get(Localizer.GetString(910209075))).Year;
         }
         catch
         {
@@ -449,7 +457,7 @@ public sealed class Vault
         string shortDateString2 = geburtstag.ToShortDateString();
         foreach (Record record in Items.GetAllEntries())
         {
-            if (record.hs(Localizer.GetString(910209266)) == manschaft2 && record.hs(Localizer.GetString(910209058)) == name2 && record.hs(Localizer.GetString(910209075)) == shortDateString2 && record.hs(Localizer.GetString(910209054)) == shortDateString)
+            if (record.Get(Localizer.GetString(910209266)) == manschaft2 && record.Get(Localizer.GetString(910209058)) == name2 && record.Get(Localizer.GetString(910209075)) == shortDateString2 && record.Get(Localizer.GetString(910209054)) == shortDateString)
             {
                 return record;
             }
@@ -465,10 +473,10 @@ public sealed class Vault
     {
         // Every add rewrites the whole Items file.
         Record record = new Record(instance.Items.NewKey());
-        record.hr(Localizer.GetString(910209058), name.Trim());
-        record.hr(Localizer.GetString(910209266), manschaft.Trim());
-        record.hr(Localizer.GetString(910209075), geburtstag.ToShortDateString());
-        record.hr(Localizer.GetString(910209054), stichtag.ToShortDateString());
+        record.Set(Localizer.GetString(910209058), name.Trim());
+        record.Set(Localizer.GetString(910209266), manschaft.Trim());
+        record.Set(Localizer.GetString(910209075), geburtstag.ToShortDateString());
+        record.Set(Localizer.GetString(910209054), stichtag.ToShortDateString());
         Items.AddEntry(record);
         Items.WriteXml(Localizer.GetString(910206582));
         return record;
@@ -479,7 +487,7 @@ public sealed class Vault
     /// </summary>
     public void SetReturnDate(Record record, DateTime lastTest)
     {
-        record.hr(Localizer.GetString(910209866), lastTest.ToShortDateString());
+        record.Set(Localizer.GetString(910209866), lastTest.ToShortDateString());
     }
 
     public Record CheckOutItem(string id)
@@ -496,7 +504,7 @@ public sealed class Vault
     public Record RenewItem(string id, DateTime stichtag)
     {
         Record record = instance.Items.GetEntry(id);
-        record.hr(Localizer.GetString(910209054), stichtag.ToShortDateString());
+        record.Set(Localizer.GetString(910209054), stichtag.ToShortDateString());
         Items.WriteXml(Localizer.GetString(910206582));
         return record;
     }
@@ -507,13 +515,13 @@ public sealed class Vault
     public void SaveFolder(string id, string name, string text, bool overwrite)
     {
         Record record = new Record(id.Trim());
-        record.hr(Localizer.GetString(910212889), name.Trim());
-        record.hr(Localizer.GetString(910213100), text.Trim());
+        record.Set(Localizer.GetString(910209244), name.Trim());
+        record.Set(Localizer.GetString(910206566), text.Trim());
         // With overwrite, the entry under the trimmed id is replaced. Otherwise it is added
         // through AddEntry.
         if (overwrite)
         {
-            Folders.Put(record.ht(), record);
+            Folders.Put(record.GetKey(), record);
         }
         else
         {
@@ -528,13 +536,13 @@ public sealed class Vault
     public Record SaveTag(string id, string firstName, string lastName, string gender, string class_number, bool overwrite)
     {
         Record record = new Record(id.Trim());
-        record.hr(Localizer.GetString(910212896), firstName.Trim());
-        record.hr(Localizer.GetString(910212908), lastName.Trim());
-        record.hr(Localizer.GetString(910212916), gender.Trim());
-        record.hr(Localizer.GetString(910212870), class_number.Trim());
+        record.Set(Localizer.GetString(910209289), firstName.Trim());
+        record.Set(Localizer.GetString(910210946), lastName.Trim());
+        record.Set(Localizer.GetString(910206899), gender.Trim());
+        record.Set(Localizer.GetString(910206877), class_number.Trim());
         if (overwrite)
         {
-            Tags.Put(record.ht(), record);
+            Tags.Put(record.GetKey(), record);
         }
         else
         {
@@ -551,7 +559,7 @@ public sealed class Vault
         // GetItemsByFolder does not filter on the return date.
         foreach (Record record in GetItemsByFolder(keyV))
         {
-            Items.RemoveEntry(record.ht());
+            Items.RemoveEntry(record.GetKey());
         }
         Folders.RemoveEntry(keyV);
         Items.WriteXml(Localizer.GetString(910206582));
@@ -563,7 +571,7 @@ public sealed class Vault
         // up the tag of every remaining item.
         foreach (Record record in GetItemsByName(keyV))
         {
-            Items.RemoveEntry(record.ht());
+            Items.RemoveEntry(record.GetKey());
         }
         Tags.RemoveEntry(keyV);
         Items.WriteXml(Localizer.GetString(910206582));
@@ -602,17 +610,17 @@ public sealed class Vault
         lock (GetInstance().itemsSnapshot)
         {
             GetInstance().itemsSnapshot.Clear();
-            Logger.gt(false);
+            Logger.SetEnabled(false);
             foreach (Record element in GetInstance().Items.FindAllMatching(new Catalog.FieldFilter(Localizer.GetString(910209866), string.Empty)))
             {
-                Record record = new Record(element.ht());
-                record.hr(Localizer.GetString(910209058), element.hs(Localizer.GetString(910209058)));
-                record.hr(Localizer.GetString(910209289), GetInstance().Tags.GetEntry(element.hs(Localizer.GetString(910209058))).hs(Localizer.GetString(910209289)));
-                record.hr(Localizer.GetString(910209075), element.hs(Localizer.GetString(910209075)));
-                record.hr(Localizer.GetString(910209054), element.hs(Localizer.GetString(910209054)));
+                Record record = new Record(element.GetKey());
+                record.Set(Localizer.GetString(910209058), element.Get(Localizer.GetString(910209058)));
+                record.Set(Localizer.GetString(910209289), GetInstance().Tags.GetEntry(element.Get(Localizer.GetString(910209058))).Get(Localizer.GetString(910209289)));
+                record.Set(Localizer.GetString(910209075), element.Get(Localizer.GetString(910209075)));
+                record.Set(Localizer.GetString(910209054), element.Get(Localizer.GetString(910209054)));
                 GetInstance().itemsSnapshot.Add(record);
             }
-            Logger.gt(true);
+            Logger.SetEnabled(true);
         }
     }
 
@@ -645,32 +653,32 @@ public sealed class Vault
         {
             GetInstance().tagsSnapshot.Clear();
             GetInstance().overdueItems.Clear();
-            Logger.gt(false);
+            Logger.SetEnabled(false);
             foreach (Record element in GetInstance().Items.GetAllEntries())
             {
-                Record record = new Record(element.ht());
-                record.hr(Localizer.GetString(910209058), element.hs(Localizer.GetString(910209058)));
-                record.hr(Localizer.GetString(910209289), GetInstance().Tags.GetEntry(element.hs(Localizer.GetString(910209058))).hs(Localizer.GetString(910209289)));
-                record.hr(Localizer.GetString(910210946), GetInstance().Tags.GetEntry(element.hs(Localizer.GetString(910209058))).hs(Localizer.GetString(910210946)));
-                record.hr(Localizer.GetString(910209075), element.hs(Localizer.GetString(910209075)));
-                record.hr(Localizer.GetString(910209866), element.hs(Localizer.GetString(910209866)));
-                record.hr(Localizer.GetString(910209054), element.hs(Localizer.GetString(910209054)));
-                record.hr(Localizer.GetString(910209266), element.hs(Localizer.GetString(910209266)));
+                Record record = new Record(element.GetKey());
+                record.Set(Localizer.GetString(910209058), element.Get(Localizer.GetString(910209058)));
+                record.Set(Localizer.GetString(910209289), GetInstance().Tags.GetEntry(element.Get(Localizer.GetString(910209058))).Get(Localizer.GetString(910209289)));
+                record.Set(Localizer.GetString(910210946), GetInstance().Tags.GetEntry(element.Get(Localizer.GetString(910209058))).Get(Localizer.GetString(910210946)));
+                record.Set(Localizer.GetString(910209075), element.Get(Localizer.GetString(910209075)));
+                record.Set(Localizer.GetString(910209866), element.Get(Localizer.GetString(910209866)));
+                record.Set(Localizer.GetString(910209054), element.Get(Localizer.GetString(910209054)));
+                record.Set(Localizer.GetString(910209266), element.Get(Localizer.GetString(910209266)));
                 // Every item's folder field must be an existing Folders key, and every item's name
                 // field an existing Tags key, or this lookup gets null. DeleteFolder and DeleteTag
                 // remove the items first to keep that true during the rebuilds their removals
                 // trigger.
-                record.hr(Localizer.GetString(910210635), GetInstance().Folders.GetEntry(element.hs(Localizer.GetString(910209266))).hs(Localizer.GetString(910209244)));
+                record.Set(Localizer.GetString(910210635), GetInstance().Folders.GetEntry(element.Get(Localizer.GetString(910209266))).Get(Localizer.GetString(910209244)));
                 GetInstance().tagsSnapshot.Add(record);
 
                 // Overdue means no return date has been written by SetReturnDate yet and the due
                 // date has passed as IsExpired defines it.
-                if (element.hs(Localizer.GetString(910209866)).Length == 0 && IsExpired(element.hs(Localizer.GetString(910209054))))
+                if (element.Get(Localizer.GetString(910209866)).Length == 0 && IsExpired(element.Get(Localizer.GetString(910209054))))
                 {
                     GetInstance().overdueItems.Add(record);
                 }
             }
-            Logger.gt(true);
+            Logger.SetEnabled(true);
         }
     }
 
@@ -693,14 +701,14 @@ public sealed class Vault
         lock (GetInstance().orphanedTags)
         {
             GetInstance().orphanedTags.Clear();
-            UniqueSet<string> names = new UniqueSet<string>();
+            HashSet<string> names = new HashSet<string>();
             foreach (Record element in GetInstance().Items.FindAllMatching(new Catalog.FieldFilter(Localizer.GetString(910209866), string.Empty)))
             {
-                names.hb(element.hs(Localizer.GetString(910209058)));
+                names.Add(element.Get(Localizer.GetString(910209058)));
             }
             foreach (Record element2 in GetInstance().Tags.GetAllEntries())
             {
-                if (!names.hd(element2.ht()))
+                if (!names.Contains(element2.GetKey()))
                 {
                     GetInstance().orphanedTags.Add(element2);
                 }
@@ -791,12 +799,12 @@ public sealed class Vault
 
     public ListViewItem CreateListViewItem(Record record, Catalog catalog, ListView listView)
     {
-        ListViewItem listViewItem = new ListViewItem(record.ht());
+        ListViewItem listViewItem = new ListViewItem(record.GetKey());
         // Column 0 shows the record key. Every later column is filled by looking up its header
         // text, so header texts must match the field names.
         for (int i = 1; i < listView.Columns.Count; i++)
         {
-            listViewItem.SubItems.Add(record.hs(listView.Columns[i].Text));
+            listViewItem.SubItems.Add(record.Get(listView.Columns[i].Text));
         }
         return listViewItem;
     }
@@ -852,14 +860,14 @@ public sealed class Vault
                 string text3 = text2.Trim().ToLower();
                 bool flag2 = false;
 
-                // Searches the names returned by hx plus one extra field. The same all-terms rule
+                // Searches the names returned by GetFields plus one extra field. The same all-terms rule
                 // applies as in MatchesSearch.
-                var list = record.hx();
+                var list = record.GetFields();
                 list.Add(Localizer.GetString(910212955));
 
                 foreach (string name in list)
                 {
-                    flag2 = record.hs(name).ToLower().Contains(text3);
+                    flag2 = record.Get(name).ToLower().Contains(text3);
                     if (flag2)
                     {
                         break;

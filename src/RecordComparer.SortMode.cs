@@ -1,0 +1,9 @@
+internal sealed partial class RecordComparer
+{
+    public enum SortMode
+    {
+        Text,
+        Number,
+        Date
+    }
+}

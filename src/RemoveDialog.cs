@@ -1,0 +1,179 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+/// <summary>
+/// The return window: lists the open items of a tag and takes the selected one back.
+/// </summary>
+public sealed class RemoveDialog : BaseForm
+{
+    private readonly Vault vault = Vault.GetInstance();
+
+    public RemoveDialog(string tagName)
+    {
+        InitializeComponent();
+        SetComboValue(tagName);
+    }
+
+    internal void SetComboValue(string tagName)
+    {
+        this.tagCombo.Text = tagName ?? string.Empty;
+    }
+
+    public override void FocusSearch()
+    {
+        this.tagCombo.Focus();
+    }
+
+    /// <summary>
+    /// One row of an open item as Vault.GetItemsSnapshot flattens it: tag, first name, handed-out
+    /// date and due date, with the item's key as the row's tag.
+    /// </summary>
+    internal static ListViewItem CreateItemRow(Record record)
+    {
+        ListViewItem row = new ListViewItem(new string[] {
+            record.Get(Localizer.GetString(910209058)),
+            record.Get(Localizer.GetString(910209289)),
+            record.Get(Localizer.GetString(910209075)),
+            record.Get(Localizer.GetString(910209054)),
+        });
+        row.Tag = record.GetKey();
+        return row;
+    }
+
+    private void OnItemsChanged(Record record)
+    {
+        string tagName = this.tagCombo.Text;
+        this.tagCombo.Items.Clear();
+        foreach (Record item in this.vault.GetItemsSnapshot())
+        {
+            string name = item.Get(Localizer.GetString(910209058));
+            if (!this.tagCombo.Items.Contains(name))
+                this.tagCombo.Items.Add(name);
+        }
+        this.tagCombo.Text = tagName;
+        FillItems();
+    }
+
+    /// <summary>
+    /// The open items of the tag in the combo box, or all open items while it is empty.
+    /// </summary>
+    private void FillItems()
+    {
+        string tagName = this.tagCombo.Text.Trim();
+        this.itemList.BeginUpdate();
+        this.itemList.Items.Clear();
+        foreach (Record item in this.vault.GetItemsSnapshot())
+        {
+            if (tagName.Length == 0 || item.Get(Localizer.GetString(910209058)) == tagName)
+                this.itemList.Items.Add(CreateItemRow(item));
+        }
+        if (this.itemList.Items.Count > 0)
+            this.itemList.Items[0].Selected = true;
+        this.itemList.EndUpdate();
+    }
+
+    private void OnReturnClick(object sender, EventArgs e)
+    {
+        if (this.itemList.SelectedItems.Count > 0)
+            this.vault.CheckOutItem((string)this.itemList.SelectedItems[0].Tag);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+        this.components = new System.ComponentModel.Container();
+        this.tagCombo = new ComboBox();
+        this.itemList = new ListView();
+        this.tagColumn = new ColumnHeader();
+        this.firstNameColumn = new ColumnHeader();
+        this.handedOutColumn = new ColumnHeader();
+        this.dueColumn = new ColumnHeader();
+        this.returnButton = new Button();
+        this.SuspendLayout();
+        // 
+        // tagCombo
+        // 
+        this.tagCombo.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+        this.tagCombo.Location = new Point(12, 12);
+        this.tagCombo.Name = Localizer.GetString(910208172);
+        this.tagCombo.Size = new Size(376, 21);
+        this.tagCombo.TabIndex = 0;
+        this.tagCombo.TextChanged += new EventHandler(delegate (object sender, EventArgs e) {
+            this.FillItems();
+        });
+        // 
+        // itemList
+        // 
+        this.itemList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        this.itemList.Columns.AddRange(new ColumnHeader[] {this.tagColumn, this.firstNameColumn, this.handedOutColumn, this.dueColumn});
+        this.itemList.FullRowSelect = true;
+        this.itemList.HideSelection = false;
+        this.itemList.Location = new Point(12, 39);
+        this.itemList.MultiSelect = false;
+        this.itemList.Name = Localizer.GetString(910208164);
+        this.itemList.Size = new Size(376, 150);
+        this.itemList.TabIndex = 1;
+        this.itemList.UseCompatibleStateImageBehavior = false;
+        this.itemList.View = View.Details;
+        this.tagColumn.Text = Localizer.GetString(910209329);
+        this.tagColumn.Width = 80;
+        this.firstNameColumn.Text = Localizer.GetString(910209289);
+        this.firstNameColumn.Width = 110;
+        this.handedOutColumn.Text = Localizer.GetString(910210655);
+        this.handedOutColumn.Width = 85;
+        this.dueColumn.Text = Localizer.GetString(910210617);
+        this.dueColumn.Width = 85;
+        // 
+        // returnButton
+        // 
+        this.returnButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+        this.returnButton.Location = new Point(313, 195);
+        this.returnButton.Name = Localizer.GetString(910208188);
+        this.returnButton.Size = new Size(75, 23);
+        this.returnButton.TabIndex = 2;
+        this.returnButton.Text = Localizer.GetString(910210602);
+        this.returnButton.UseVisualStyleBackColor = true;
+        this.returnButton.Click += new EventHandler(this.OnReturnClick);
+        // 
+        // RemoveDialog
+        // 
+        this.AcceptButton = this.returnButton;
+        this.AutoScaleDimensions = new SizeF(6F, 13F);
+        this.AutoScaleMode = AutoScaleMode.Font;
+        this.ClientSize = new Size(400, 230);
+        this.Controls.Add(this.tagCombo);
+        this.Controls.Add(this.itemList);
+        this.Controls.Add(this.returnButton);
+        this.Icon = Resources.GetIcon();
+        this.MinimumSize = new Size(300, 200);
+        this.Name = Localizer.GetString(910208220);
+        this.StartPosition = FormStartPosition.CenterScreen;
+        this.Text = Localizer.GetString(910208212);
+        this.Load += new EventHandler(delegate (object sender, EventArgs e) {
+            this.OnItemsChanged(null);
+            this.vault.AddRecordSavedHandler(new Vault.RecordDeletedHandler(this.OnItemsChanged));
+        });
+        this.FormClosing += new FormClosingEventHandler(delegate (object sender, FormClosingEventArgs e) {
+            this.vault.RemoveRecordSavedHandler(new Vault.RecordDeletedHandler(this.OnItemsChanged));
+        });
+        this.ResumeLayout(false);
+    }
+
+    private System.ComponentModel.IContainer components;
+    private ComboBox tagCombo;
+    private ListView itemList;
+    private ColumnHeader tagColumn;
+    private ColumnHeader firstNameColumn;
+    private ColumnHeader handedOutColumn;
+    private ColumnHeader dueColumn;
+    private Button returnButton;
+}
