@@ -1,0 +1,35 @@
+using System;
+using Xunit;
+
+public class DataTests
+{
+    [Fact]
+    public void AFreshCatalogReadsBackWhatTheVaultWrote()
+    {
+        Vault vault = TestApp.FreshVault();
+        vault.SaveFolder("f1", "Blue", "Top shelf", false);
+        vault.SaveTag("t1", "Anna", "Berg", "f", "3", false);
+        string key = vault.AddItem("t1", "f1", new DateTime(2030, 5, 6)).GetKey();
+
+        Record folder = Read(910206864, "f1");
+        Assert.Equal("Blue", folder.Get(TestApp.Text(910209244)));
+        Assert.Equal("Top shelf", folder.Get(TestApp.Text(910206566)));
+        Record tag = Read(910206911, "t1");
+        Assert.Equal("Anna", tag.Get(TestApp.Text(910209289)));
+        Assert.Equal("Berg", tag.Get(TestApp.Text(910210946)));
+        Assert.Equal("f", tag.Get(TestApp.Text(910206899)));
+        Assert.Equal("3", tag.Get(TestApp.Text(910206877)));
+        Record item = Read(910206582, key);
+        Assert.Equal("t1", item.Get(TestApp.Text(910209058)));
+        Assert.Equal("f1", item.Get(TestApp.Text(910209266)));
+        Assert.Equal(DateTime.Today.ToShortDateString(), item.Get(TestApp.Text(910209075)));
+        Assert.Equal(new DateTime(2030, 5, 6).ToShortDateString(), item.Get(TestApp.Text(910209054)));
+    }
+
+    private static Record Read(int catalog, string key)
+    {
+        Catalog fresh = new Catalog("fresh");
+        fresh.LoadFromXml(TestApp.Text(catalog), false);
+        return fresh.GetEntry(key);
+    }
+}
