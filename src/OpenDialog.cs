@@ -62,10 +62,6 @@ public sealed class OpenDialog : BaseForm
         this.components = new System.ComponentModel.Container();
         this.searchBox = new TextBox();
         this.itemList = new ListView();
-        this.tagColumn = new ColumnHeader();
-        this.firstNameColumn = new ColumnHeader();
-        this.handedOutColumn = new ColumnHeader();
-        this.dueColumn = new ColumnHeader();
         this.dueLabel = new Label();
         this.duePicker = new DateTimePicker();
         this.renewButton = new Button();
@@ -85,7 +81,7 @@ public sealed class OpenDialog : BaseForm
         // itemList
         // 
         this.itemList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        this.itemList.Columns.AddRange(new ColumnHeader[] {this.tagColumn, this.firstNameColumn, this.handedOutColumn, this.dueColumn});
+        RemoveDialog.AddItemColumns(this.itemList);
         this.itemList.FullRowSelect = true;
         this.itemList.HideSelection = false;
         this.itemList.Location = new Point(12, 38);
@@ -95,14 +91,6 @@ public sealed class OpenDialog : BaseForm
         this.itemList.TabIndex = 1;
         this.itemList.UseCompatibleStateImageBehavior = false;
         this.itemList.View = View.Details;
-        this.tagColumn.Text = Localizer.GetString(910209329);
-        this.tagColumn.Width = 80;
-        this.firstNameColumn.Text = Localizer.GetString(910209289);
-        this.firstNameColumn.Width = 110;
-        this.handedOutColumn.Text = Localizer.GetString(910210655);
-        this.handedOutColumn.Width = 85;
-        this.dueColumn.Text = Localizer.GetString(910210617);
-        this.dueColumn.Width = 85;
         // 
         // dueLabel
         // 
@@ -163,10 +151,6 @@ public sealed class OpenDialog : BaseForm
     private System.ComponentModel.IContainer components;
     private TextBox searchBox;
     private ListView itemList;
-    private ColumnHeader tagColumn;
-    private ColumnHeader firstNameColumn;
-    private ColumnHeader handedOutColumn;
-    private ColumnHeader dueColumn;
     private Label dueLabel;
     private DateTimePicker duePicker;
     private Button renewButton;

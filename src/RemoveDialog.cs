@@ -26,6 +26,17 @@ public sealed class RemoveDialog : BaseForm
     }
 
     /// <summary>
+    /// The columns of an open item's row: tag, first name, handed-out date and due date.
+    /// </summary>
+    internal static void AddItemColumns(ListView list)
+    {
+        list.Columns.Add(Localizer.GetString(910209329), 80);
+        list.Columns.Add(Localizer.GetString(910209289), 110);
+        list.Columns.Add(Localizer.GetString(910210655), 85);
+        list.Columns.Add(Localizer.GetString(910210617), 85);
+    }
+
+    /// <summary>
     /// One row of an open item as Vault.GetItemsSnapshot flattens it: tag, first name, handed-out
     /// date and due date, with the item's key as the row's tag.
     /// </summary>
@@ -93,10 +104,6 @@ public sealed class RemoveDialog : BaseForm
         this.components = new System.ComponentModel.Container();
         this.tagCombo = new ComboBox();
         this.itemList = new ListView();
-        this.tagColumn = new ColumnHeader();
-        this.firstNameColumn = new ColumnHeader();
-        this.handedOutColumn = new ColumnHeader();
-        this.dueColumn = new ColumnHeader();
         this.returnButton = new Button();
         this.SuspendLayout();
         // 
@@ -114,7 +121,7 @@ public sealed class RemoveDialog : BaseForm
         // itemList
         // 
         this.itemList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        this.itemList.Columns.AddRange(new ColumnHeader[] {this.tagColumn, this.firstNameColumn, this.handedOutColumn, this.dueColumn});
+        AddItemColumns(this.itemList);
         this.itemList.FullRowSelect = true;
         this.itemList.HideSelection = false;
         this.itemList.Location = new Point(12, 39);
@@ -124,14 +131,6 @@ public sealed class RemoveDialog : BaseForm
         this.itemList.TabIndex = 1;
         this.itemList.UseCompatibleStateImageBehavior = false;
         this.itemList.View = View.Details;
-        this.tagColumn.Text = Localizer.GetString(910209329);
-        this.tagColumn.Width = 80;
-        this.firstNameColumn.Text = Localizer.GetString(910209289);
-        this.firstNameColumn.Width = 110;
-        this.handedOutColumn.Text = Localizer.GetString(910210655);
-        this.handedOutColumn.Width = 85;
-        this.dueColumn.Text = Localizer.GetString(910210617);
-        this.dueColumn.Width = 85;
         // 
         // returnButton
         // 
@@ -171,9 +170,5 @@ public sealed class RemoveDialog : BaseForm
     private System.ComponentModel.IContainer components;
     private ComboBox tagCombo;
     private ListView itemList;
-    private ColumnHeader tagColumn;
-    private ColumnHeader firstNameColumn;
-    private ColumnHeader handedOutColumn;
-    private ColumnHeader dueColumn;
     private Button returnButton;
 }

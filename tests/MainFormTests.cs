@@ -21,8 +21,16 @@ public class MainFormTests
         Assert.Equal("Top shelf", folder.Get(TestApp.Text(910206566)));
         Assert.Single(vault.Folders.GetAllEntries());
 
+        int shown = TestApp.MessageBoxes;
+        TestApp.Get<System.Windows.Forms.ListView>(form, "folderList").SelectedItems.Clear();
+        TestApp.Type(form, "folderNameBox", "Red");
+        TestApp.Click(form, "folderSaveButton");
+        Assert.Equal(shown + 1, TestApp.MessageBoxes);
+        Assert.Equal("Green", vault.Folders.GetEntry("f1").Get(TestApp.Text(910209244)));
+
         vault.AddItem("t1", "f1", DateTime.Today);
         vault.CheckOutItem(vault.AddItem("t1", "f1", DateTime.Today).GetKey());
+        form.SelectFirstView("f1");
         TestApp.Click(form, "folderDeleteButton");
 
         Assert.Null(vault.Folders.GetEntry("f1"));

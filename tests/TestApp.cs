@@ -84,9 +84,26 @@ internal static class TestApp
         return owner.GetType().GetMethod(method, Hidden).Invoke(owner, arguments);
     }
 
+    /// <summary>
+    /// How many message boxes the clicks have shown. Each is closed after a second, as a user
+    /// would close it, so that a test goes on.
+    /// </summary>
+    internal static int MessageBoxes;
+
     internal static void Click(object owner, string button)
     {
-        Get<Button>(owner, button).PerformClick();
+        using (System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 1000 })
+        {
+            user.Tick += delegate {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    MessageBoxes++;
+                    box.Close();
+                }
+            };
+            user.Start();
+            Get<Button>(owner, button).PerformClick();
+        }
         Pump();
     }
 
