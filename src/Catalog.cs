@@ -508,7 +508,7 @@ public sealed class Catalog
     /// </summary>
     public void SyncAttributes(bool v)
     {
-        foreach (Record e in entries.Values)
+        foreach (Record e in GetAllEntries())
         {
             foreach (string f in fieldnames)
             {
@@ -533,10 +533,12 @@ public sealed class Catalog
         if (index > -1)
         {
             fieldnames.RemoveAt(index);
-            InsertAttributeName(to.ToLower(), index);
+            // The insert removes an earlier copy of the new name, which moves that position up by one.
+            int existing = fieldnames.IndexOf(to.ToLower());
+            InsertAttributeName(to.ToLower(), existing > -1 && existing < index ? index - 1 : index);
             if (affectentries)
             {
-                foreach (Record e in entries.Values)
+                foreach (Record e in GetAllEntries())
                 {
                     e.RenameField(from.ToLower(), to.ToLower());
                 }
@@ -631,7 +633,7 @@ public sealed class Catalog
                 }
             }
         }
-        catch
+        catch (FileNotFoundException)
         {
         }
         finally
@@ -641,8 +643,8 @@ public sealed class Catalog
                 r.Close();
             }
         }
-        // Any exception ends the read. Records added so far stay, and the sync and loaded event
-        // still run.
+        // A missing file leaves the catalog empty, as at the first start. Any other exception ends
+        // the read and reaches the caller.
         SyncAttributes(fixedfields);
         OnLoaded();
         Logger.SetEnabled(true);
@@ -681,7 +683,7 @@ public sealed class Catalog
 
             w.WriteStartElement(Localizer.GetString(910207592));
 
-            foreach (Record e in entries.Values)
+            foreach (Record e in GetAllEntries())
             {
                 w.WriteStartElement(Localizer.GetString(910207943));
                 // The key goes out as an attribute before any other field.
@@ -710,9 +712,6 @@ public sealed class Catalog
             }
             w.WriteEndElement();
 
-        }
-        catch
-        {
         }
         finally
         {

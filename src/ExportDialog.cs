@@ -173,14 +173,14 @@ public sealed class ExportDialog : BaseForm
 					if (this.rbObjektNachname.Checked)
 					{
 						eintrag.Set(Localizer.GetString(910209058), paar.Key);
-						Record tag = this.venwaltung.Tags.GetEntry(paar.Key);
+						Record tag = this.venwaltung.Tags.GetEntry(paar.Key) ?? new Record(paar.Key);
 						eintrag.Set(Localizer.GetString(910209289), tag.Get(Localizer.GetString(910209289)));
 						eintrag.Set(Localizer.GetString(910210946), tag.Get(Localizer.GetString(910210946)));
 					}
 					else
 					{
 						eintrag.Set(Localizer.GetString(910209266), paar.Key);
-						eintrag.Set(Localizer.GetString(910209244), this.venwaltung.Folders.GetEntry(paar.Key).Get(Localizer.GetString(910209244)));
+						eintrag.Set(Localizer.GetString(910209244), (this.venwaltung.Folders.GetEntry(paar.Key) ?? new Record(paar.Key)).Get(Localizer.GetString(910209244)));
 					}
 					// The search is matched before the count is set, so the count is never
 					// searched.
@@ -920,9 +920,8 @@ public sealed class ExportDialog : BaseForm
 			{
 				DateTime start = DateTime.Now - this.Period;
 				DateTime stop = DateTime.Now;
-				// DateTime.Parse uses the current culture and throws on empty or unreadable text.
-				// That ends the whole search in suchen_starten.
-				DateTime matcher = DateTime.Parse(datum);
+				// The current culture reads the date. Empty or unreadable text lies in no range.
+				if (!DateTime.TryParse(datum, out DateTime matcher)) return false;
 				// Both bounds are inclusive, and dates after now are excluded.
 				return start <= matcher && matcher <= stop;
 
@@ -931,7 +930,7 @@ public sealed class ExportDialog : BaseForm
 			{
 				DateTime start = new DateTime(Year, 1, 1);
 				DateTime stop = new DateTime(Year, 12, 31);
-				DateTime matcher = DateTime.Parse(datum);
+				if (!DateTime.TryParse(datum, out DateTime matcher)) return false;
 				return start <= matcher && matcher <= stop;
 			}
 		}

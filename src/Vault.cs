@@ -637,7 +637,8 @@ public sealed class Vault
     public List<Record> GetOverdueItems()
     {
         List<Record> result;
-        lock (overdueItems)
+        // RefreshTagsSnapshot fills this list under the tagsSnapshot lock.
+        lock (tagsSnapshot)
         {
             result = new List<Record>(overdueItems);
         }

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 public sealed class WaitCursorScope : IDisposable
 {
+    // An inner scope gives back the state it found, so an outer scope keeps its wait cursor.
+    private readonly bool previous = Application.UseWaitCursor;
 
     public WaitCursorScope()
     {
@@ -11,7 +13,7 @@ public sealed class WaitCursorScope : IDisposable
 
     public void Dispose()
     {
-        SetWaitCursor(false);
+        SetWaitCursor(previous);
     }
 
     [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage")]

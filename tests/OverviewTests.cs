@@ -87,6 +87,17 @@ public class OverviewTests
         Assert.Empty(Rows(dialog));
     }
 
+    [Fact]
+    public void ARecordWithoutAHandOutDateIsLeftOutAndTheRestStillShow()
+    {
+        ExportDialog dialog = OpenOverview();
+        Vault.GetInstance().Items.GetAllEntries()[0].Set(TestApp.Text(910209075), "");
+        Check(dialog, "rbNachDatum");
+
+        Assert.Equal(3, Rows(dialog).Length);
+        Assert.StartsWith("3", TestApp.Get<Label>(dialog, "anzahlLabel").Text);
+    }
+
     private static string Line(ListViewItem row)
     {
         return string.Join(" ", row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text));

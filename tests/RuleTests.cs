@@ -44,6 +44,21 @@ public class RuleTests
     }
 
     [Fact]
+    public void RenamingTheLastNameToAnEarlierOneLeavesOneCopyInItsPlace()
+    {
+        Catalog catalog = new Catalog("rules");
+        catalog.SetAttributeNames(new List<string> { "a", "b", "c" });
+        Record record = new Record("k");
+        record.Set("c", "1");
+        catalog.AddEntry(record);
+
+        catalog.RenameAttribute("C", "a", true);
+
+        Assert.Equal(new[] { "b", "a" }, catalog.GetAttributeNames());
+        Assert.Equal("1", catalog.GetEntry("k").Get("a"));
+    }
+
+    [Fact]
     public void RecordComparerPutsEmptyValuesFirstOrLastForDatesInEitherDirection()
     {
         Record empty = Make("e", ""), nine = Make("9", "9"), ten = Make("10", "10");
