@@ -30,16 +30,7 @@ public sealed class OpenDialog : BaseForm
     /// </summary>
     private void FillItems(Record record)
     {
-        this.itemList.BeginUpdate();
-        this.itemList.Items.Clear();
-        foreach (Record item in this.vault.GetItemsSnapshot())
-        {
-            if (this.vault.MatchesSearchTerms(item, this.searchBox.Text))
-                this.itemList.Items.Add(RemoveDialog.CreateItemRow(item));
-        }
-        if (this.itemList.Items.Count > 0)
-            this.itemList.Items[0].Selected = true;
-        this.itemList.EndUpdate();
+        RemoveDialog.FillItemRows(this.itemList, this.vault, item => this.vault.MatchesSearchTerms(item, this.searchBox.Text));
     }
 
     private void OnRenewClick(object sender, EventArgs e)

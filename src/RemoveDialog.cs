@@ -40,7 +40,7 @@ public sealed class RemoveDialog : BaseForm
     /// One row of an open item as Vault.GetItemsSnapshot flattens it: tag, first name, handed-out
     /// date and due date, with the item's key as the row's tag.
     /// </summary>
-    internal static ListViewItem CreateItemRow(Record record)
+    private static ListViewItem CreateItemRow(Record record)
     {
         ListViewItem row = new ListViewItem(new string[] {
             record.Get(Localizer.GetString(910209058)),
@@ -67,21 +67,29 @@ public sealed class RemoveDialog : BaseForm
     }
 
     /// <summary>
+    /// Lists the open items that pass the filter, with the first one selected.
+    /// </summary>
+    internal static void FillItemRows(ListView list, Vault vault, Predicate<Record> include)
+    {
+        list.BeginUpdate();
+        list.Items.Clear();
+        foreach (Record item in vault.GetItemsSnapshot())
+        {
+            if (include(item))
+                list.Items.Add(CreateItemRow(item));
+        }
+        if (list.Items.Count > 0)
+            list.Items[0].Selected = true;
+        list.EndUpdate();
+    }
+
+    /// <summary>
     /// The open items of the tag in the combo box, or all open items while it is empty.
     /// </summary>
     private void FillItems()
     {
         string tagName = this.tagCombo.Text.Trim();
-        this.itemList.BeginUpdate();
-        this.itemList.Items.Clear();
-        foreach (Record item in this.vault.GetItemsSnapshot())
-        {
-            if (tagName.Length == 0 || item.Get(Localizer.GetString(910209058)) == tagName)
-                this.itemList.Items.Add(CreateItemRow(item));
-        }
-        if (this.itemList.Items.Count > 0)
-            this.itemList.Items[0].Selected = true;
-        this.itemList.EndUpdate();
+        FillItemRows(this.itemList, this.vault, item => tagName.Length == 0 || item.Get(Localizer.GetString(910209058)) == tagName);
     }
 
     private void OnReturnClick(object sender, EventArgs e)
