@@ -9,12 +9,12 @@ public sealed class Logger
 
     private static bool enabled = true;
 
-    public static Logger gw()
+    public static Logger GetInstance()
     {
         return instance;
     }
 
-    public Catalog gx(string name)
+    public Catalog CreateCatalog(string name)
     {
         return new Catalog(name);
     }

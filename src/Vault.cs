@@ -43,9 +43,9 @@ public sealed class Vault
 
     private Vault()
     {
-        logger = Logger.gw();
+        logger = Logger.GetInstance();
 
-        Tags = logger.gx(Localizer.GetString(910206911));
+        Tags = logger.CreateCatalog(Localizer.GetString(910206911));
         Tags.AddAttributeName(Localizer.GetString(910209289));
         Tags.AddAttributeName(Localizer.GetString(910210946));
         Tags.AddAttributeName(Localizer.GetString(910206899));
@@ -65,7 +65,7 @@ public sealed class Vault
         Tags.AddElementName(Localizer.GetString(910206899));
         Tags.AddElementName(Localizer.GetString(910206877));
 
-        Folders = logger.gx(Localizer.GetString(910206864));
+        Folders = logger.CreateCatalog(Localizer.GetString(910206864));
         Folders.AddAttributeName(Localizer.GetString(910209244));
         Folders.AddAttributeName(Localizer.GetString(910206566));
         Folders.AddEntryAdded(new Catalog.InsertHandler(OnRecordUpdated));
@@ -79,7 +79,7 @@ public sealed class Vault
         Folders.RemoveElementName(Localizer.GetString(910209244));
         Folders.AddElementName(Localizer.GetString(910206566));
 
-        Items = logger.gx(Localizer.GetString(910206582));
+        Items = logger.CreateCatalog(Localizer.GetString(910206582));
         Items.AddAttributeName(Localizer.GetString(910209058));
         Items.AddAttributeName(Localizer.GetString(910209266));
         Items.AddAttributeName(Localizer.GetString(910209075));
@@ -102,7 +102,7 @@ public sealed class Vault
         Items.RemoveElementName(Localizer.GetString(910209054));
         Items.RemoveElementName(Localizer.GetString(910209866));
 
-        Settings = logger.gx(Localizer.GetString(910206534));
+        Settings = logger.CreateCatalog(Localizer.GetString(910206534));
         Settings.LoadFromXml(Localizer.GetString(910206534), false);
         // Ensures the entry that GetSessionLength and SetSessionLength read always exists, holding
         // a default day count.
