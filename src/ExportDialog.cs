@@ -66,7 +66,7 @@ public sealed class ExportDialog : BaseForm
 		this.objektListe_initalisieren();
 		// Removed again on closing with a new delegate. That works because delegates compare by
 		// target and method.
-		this.venwaltung.AddRecordSavedHandler(new Vault.RecordDeletedHandler(this.objekteAnwenden));
+		this.venwaltung.AddItemsChangedHandler(new Vault.ItemsChangedHandler(this.objekteAnwenden));
 		this.cbDaten.Items.Clear();
 		// 366 × 1000 days goes back roughly a thousand years, so in practice this option sets no
 		// date limit.
@@ -881,7 +881,7 @@ public sealed class ExportDialog : BaseForm
 		this.Load += new System.EventHandler(this.landeWillkommen);
 		this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(delegate(object sender, System.Windows.Forms.FormClosingEventArgs e) {
 			this.venwaltung.InvalidateAll();
-			this.venwaltung.RemoveRecordSavedHandler(new Vault.RecordDeletedHandler(this.objekteAnwenden));
+			this.venwaltung.RemoveItemsChangedHandler(new Vault.ItemsChangedHandler(this.objekteAnwenden));
 			this.objekte = null;
 			this.venwaltung = null;
 		});

@@ -52,14 +52,14 @@ public sealed class MainForm : BaseForm
         AddColumns(this.tagList, this.vault.Tags);
         RefreshFolders(null);
         RefreshTags(null);
-        this.vault.AddRecordUpdatedHandler(new Vault.RecordChangedHandler(RefreshFolders));
-        this.vault.AddRecordDeletedHandler(new Vault.RecordAddedHandler(RefreshTags));
+        this.vault.AddFoldersChangedHandler(new Vault.FoldersChangedHandler(RefreshFolders));
+        this.vault.AddTagsChangedHandler(new Vault.TagsChangedHandler(RefreshTags));
     }
 
     private void OnFormClosing(object sender, FormClosingEventArgs e)
     {
-        this.vault.RemoveRecordUpdatedHandler(new Vault.RecordChangedHandler(RefreshFolders));
-        this.vault.RemoveRecordDeletedHandler(new Vault.RecordAddedHandler(RefreshTags));
+        this.vault.RemoveFoldersChangedHandler(new Vault.FoldersChangedHandler(RefreshFolders));
+        this.vault.RemoveTagsChangedHandler(new Vault.TagsChangedHandler(RefreshTags));
     }
 
     /// <summary>

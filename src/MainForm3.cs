@@ -293,9 +293,9 @@ public sealed class MainForm3 : BaseForm
 
         // Every save, delete or update refreshes the counts. The record handed to the handler is
         // not used.
-        vault.AddRecordSavedHandler(new Vault.RecordDeletedHandler(UpdateStatistics));
-        vault.AddRecordDeletedHandler(new Vault.RecordAddedHandler(UpdateStatistics));
-        vault.AddRecordUpdatedHandler(new Vault.RecordChangedHandler(UpdateStatistics));
+        vault.AddItemsChangedHandler(new Vault.ItemsChangedHandler(UpdateStatistics));
+        vault.AddTagsChangedHandler(new Vault.TagsChangedHandler(UpdateStatistics));
+        vault.AddFoldersChangedHandler(new Vault.FoldersChangedHandler(UpdateStatistics));
         // Null is allowed because UpdateStatistics never reads its argument.
         UpdateStatistics(null);
 

@@ -131,10 +131,10 @@ public sealed class OpenDialog : BaseForm
         this.Load += new EventHandler(delegate (object sender, EventArgs e) {
             this.duePicker.Value = this.vault.GetExpiry();
             this.FillItems(null);
-            this.vault.AddRecordSavedHandler(new Vault.RecordDeletedHandler(this.FillItems));
+            this.vault.AddItemsChangedHandler(new Vault.ItemsChangedHandler(this.FillItems));
         });
         this.FormClosing += new FormClosingEventHandler(delegate (object sender, FormClosingEventArgs e) {
-            this.vault.RemoveRecordSavedHandler(new Vault.RecordDeletedHandler(this.FillItems));
+            this.vault.RemoveItemsChangedHandler(new Vault.ItemsChangedHandler(this.FillItems));
         });
         this.ResumeLayout(false);
     }

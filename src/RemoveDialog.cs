@@ -167,10 +167,10 @@ public sealed class RemoveDialog : BaseForm
         this.Text = Localizer.GetString(910208212);
         this.Load += new EventHandler(delegate (object sender, EventArgs e) {
             this.OnItemsChanged(null);
-            this.vault.AddRecordSavedHandler(new Vault.RecordDeletedHandler(this.OnItemsChanged));
+            this.vault.AddItemsChangedHandler(new Vault.ItemsChangedHandler(this.OnItemsChanged));
         });
         this.FormClosing += new FormClosingEventHandler(delegate (object sender, FormClosingEventArgs e) {
-            this.vault.RemoveRecordSavedHandler(new Vault.RecordDeletedHandler(this.OnItemsChanged));
+            this.vault.RemoveItemsChangedHandler(new Vault.ItemsChangedHandler(this.OnItemsChanged));
         });
         this.ResumeLayout(false);
     }

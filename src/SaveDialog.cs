@@ -89,7 +89,7 @@ public sealed class SaveDialog : BaseForm {
 		this.vault = Vault.GetInstance();
 		this.expiryPicker.Value = this.vault.GetExpiry();
 
-		this.vault.AddRecordSavedHandler(this.OnVaultChanged);
+		this.vault.AddItemsChangedHandler(this.OnVaultChanged);
 		// When both filters are given, setting the boxes raises TextChanged and the timer rebuilds
 		// the lists. A box set to empty may raise no event, so in that case the lists are filled
 		// here directly.
@@ -550,7 +550,7 @@ public sealed class SaveDialog : BaseForm {
 		this.FormClosing += delegate (object sender, FormClosingEventArgs e) {
 			this.vault.SetExpiry(this.expiryPicker.Value);
 			this.vault.InvalidateAll();
-			this.vault.RemoveRecordSavedHandler(this.OnVaultChanged);
+			this.vault.RemoveItemsChangedHandler(this.OnVaultChanged);
 			this.vault = null;
 		};
 		this.layoutPanel.ResumeLayout(false);

@@ -21,17 +21,17 @@ public sealed class Vault
 
     private DateTime? expiry = null;
 
-    public delegate void RecordDeletedHandler(Record record);
+    public delegate void ItemsChangedHandler(Record record);
 
-    private RecordDeletedHandler recordSaved;
+    private ItemsChangedHandler itemsChanged;
 
-    private RecordAddedHandler recordDeleted;
+    private TagsChangedHandler tagsChanged;
 
-    private RecordChangedHandler recordUpdated;
+    private FoldersChangedHandler foldersChanged;
 
-    public delegate void RecordChangedHandler(Record record);
+    public delegate void FoldersChangedHandler(Record record);
 
-    public delegate void RecordAddedHandler(Record record);
+    public delegate void TagsChangedHandler(Record record);
 
     private readonly List<Record> itemsSnapshot = new List<Record>();
 
@@ -51,14 +51,14 @@ public sealed class Vault
         Tags.AddAttributeName(Localizer.GetString(910206899));
         Tags.AddAttributeName(Localizer.GetString(910206877));
         Tags.LoadFromXml(Localizer.GetString(910206911), true);
-        Tags.AddEntryAdded(new Catalog.InsertHandler(OnRecordDeleted));
-        Tags.AddEntryUpdated(new Catalog.UpdateHandler(OnRecordDeleted));
-        Tags.AddEntryRemoved(new Catalog.DeleteHandler(OnRecordDeleted));
+        Tags.AddEntryAdded(new Catalog.InsertHandler(OnTagsChanged));
+        Tags.AddEntryUpdated(new Catalog.UpdateHandler(OnTagsChanged));
+        Tags.AddEntryRemoved(new Catalog.DeleteHandler(OnTagsChanged));
         // The snapshots copy tag and folder fields and list the free tags, so they follow these
         // catalogs as well as Items.
-        Tags.AddEntryAdded(new Catalog.InsertHandler(OnItemsChanged));
-        Tags.AddEntryUpdated(new Catalog.UpdateHandler(OnItemsChanged));
-        Tags.AddEntryRemoved(new Catalog.DeleteHandler(OnItemsChanged));
+        Tags.AddEntryAdded(new Catalog.InsertHandler(RefreshSnapshots));
+        Tags.AddEntryUpdated(new Catalog.UpdateHandler(RefreshSnapshots));
+        Tags.AddEntryRemoved(new Catalog.DeleteHandler(RefreshSnapshots));
 
         Tags.RemoveElementName(Localizer.GetString(910209289));
         Tags.RemoveElementName(Localizer.GetString(910210946));
@@ -68,13 +68,13 @@ public sealed class Vault
         Folders = logger.CreateCatalog(Localizer.GetString(910206864));
         Folders.AddAttributeName(Localizer.GetString(910209244));
         Folders.AddAttributeName(Localizer.GetString(910206566));
-        Folders.AddEntryAdded(new Catalog.InsertHandler(OnRecordUpdated));
-        Folders.AddEntryUpdated(new Catalog.UpdateHandler(OnRecordUpdated));
-        Folders.AddEntryRemoved(new Catalog.DeleteHandler(OnRecordUpdated));
+        Folders.AddEntryAdded(new Catalog.InsertHandler(OnFoldersChanged));
+        Folders.AddEntryUpdated(new Catalog.UpdateHandler(OnFoldersChanged));
+        Folders.AddEntryRemoved(new Catalog.DeleteHandler(OnFoldersChanged));
         Folders.LoadFromXml(Localizer.GetString(910206864), true);
-        Folders.AddEntryAdded(new Catalog.InsertHandler(OnItemsChanged));
-        Folders.AddEntryUpdated(new Catalog.UpdateHandler(OnItemsChanged));
-        Folders.AddEntryRemoved(new Catalog.DeleteHandler(OnItemsChanged));
+        Folders.AddEntryAdded(new Catalog.InsertHandler(RefreshSnapshots));
+        Folders.AddEntryUpdated(new Catalog.UpdateHandler(RefreshSnapshots));
+        Folders.AddEntryRemoved(new Catalog.DeleteHandler(RefreshSnapshots));
 
         Folders.RemoveElementName(Localizer.GetString(910209244));
         Folders.AddElementName(Localizer.GetString(910206566));
@@ -88,13 +88,13 @@ public sealed class Vault
 
         Items.LoadFromXml(Localizer.GetString(910206582), true);
 
+        Items.AddEntryAdded(new Catalog.InsertHandler(RefreshSnapshots));
+        Items.AddEntryUpdated(new Catalog.UpdateHandler(RefreshSnapshots));
+        Items.AddEntryRemoved(new Catalog.DeleteHandler(RefreshSnapshots));
+
         Items.AddEntryAdded(new Catalog.InsertHandler(OnItemsChanged));
         Items.AddEntryUpdated(new Catalog.UpdateHandler(OnItemsChanged));
         Items.AddEntryRemoved(new Catalog.DeleteHandler(OnItemsChanged));
-
-        Items.AddEntryAdded(new Catalog.InsertHandler(OnRecordSaved));
-        Items.AddEntryUpdated(new Catalog.UpdateHandler(OnRecordSaved));
-        Items.AddEntryRemoved(new Catalog.DeleteHandler(OnRecordSaved));
 
         Items.RemoveElementName(Localizer.GetString(910209058));
         Items.RemoveElementName(Localizer.GetString(910209266));
@@ -718,9 +718,9 @@ public sealed class Vault
     }
 
     /// <summary>
-    /// Any add, update or removal in Items rebuilds all three cached lists in full.
+    /// Any add, update or removal in Tags, Folders or Items rebuilds all three cached lists in full.
     /// </summary>
-    private void OnItemsChanged(string key, Record record)
+    private void RefreshSnapshots(string key, Record record)
     {
         RefreshOrphanedTags(null);
         RefreshItemsSnapshot(null);
@@ -728,73 +728,73 @@ public sealed class Vault
     }
 
     /// <summary>
-    /// Listeners registered here hear every add, update and removal in Items, after OnItemsChanged
+    /// Listeners registered here hear every add, update and removal in Items, after RefreshSnapshots
     /// has been registered.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-    public void AddRecordSavedHandler(RecordDeletedHandler handler)
+    public void AddItemsChangedHandler(ItemsChangedHandler handler)
     {
-        recordSaved = (RecordDeletedHandler)System.Delegate.Combine(recordSaved, handler);
+        itemsChanged = (ItemsChangedHandler)System.Delegate.Combine(itemsChanged, handler);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-    public void RemoveRecordSavedHandler(RecordDeletedHandler handler)
+    public void RemoveItemsChangedHandler(ItemsChangedHandler handler)
     {
-        recordSaved = (RecordDeletedHandler)System.Delegate.Remove(recordSaved, handler);
+        itemsChanged = (ItemsChangedHandler)System.Delegate.Remove(itemsChanged, handler);
     }
-    public void OnRecordSaved(string key, Record record)
+    public void OnItemsChanged(string key, Record record)
     {
-        if (this.recordSaved != null)
+        if (this.itemsChanged != null)
         {
-            this.recordSaved(record);
+            this.itemsChanged(record);
         }
     }
 
     /// <summary>
-    /// Listeners registered here are raised by OnRecordDeleted, which the constructor attaches to
+    /// Listeners registered here are raised by OnTagsChanged, which the constructor attaches to
     /// every add, update and removal in Tags.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-    public void AddRecordDeletedHandler(RecordAddedHandler handler)
+    public void AddTagsChangedHandler(TagsChangedHandler handler)
     {
-        recordDeleted = (RecordAddedHandler)System.Delegate.Combine(recordDeleted, handler);
+        tagsChanged = (TagsChangedHandler)System.Delegate.Combine(tagsChanged, handler);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-    public void RemoveRecordDeletedHandler(RecordAddedHandler handler)
+    public void RemoveTagsChangedHandler(TagsChangedHandler handler)
     {
-        recordDeleted = (RecordAddedHandler)System.Delegate.Remove(recordDeleted, handler);
+        tagsChanged = (TagsChangedHandler)System.Delegate.Remove(tagsChanged, handler);
     }
-    public void OnRecordDeleted(string key, Record record)
+    public void OnTagsChanged(string key, Record record)
     {
-        if (this.recordDeleted != null)
+        if (this.tagsChanged != null)
         {
-            this.recordDeleted(record);
+            this.tagsChanged(record);
         }
     }
 
 
     /// <summary>
-    /// Listeners registered here are raised by OnRecordUpdated, which the constructor attaches to
+    /// Listeners registered here are raised by OnFoldersChanged, which the constructor attaches to
     /// every add, update and removal in Folders.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-    public void AddRecordUpdatedHandler(RecordChangedHandler handler)
+    public void AddFoldersChangedHandler(FoldersChangedHandler handler)
     {
-        recordUpdated = (RecordChangedHandler)System.Delegate.Combine(recordUpdated, handler);
+        foldersChanged = (FoldersChangedHandler)System.Delegate.Combine(foldersChanged, handler);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-    public void RemoveRecordUpdatedHandler(RecordChangedHandler handler)
+    public void RemoveFoldersChangedHandler(FoldersChangedHandler handler)
     {
-        recordUpdated = (RecordChangedHandler)System.Delegate.Remove(recordUpdated, handler);
+        foldersChanged = (FoldersChangedHandler)System.Delegate.Remove(foldersChanged, handler);
     }
 
-    public void OnRecordUpdated(string key, Record record)
+    public void OnFoldersChanged(string key, Record record)
     {
-        if (this.recordUpdated != null)
+        if (this.foldersChanged != null)
         {
-            this.recordUpdated(record);
+            this.foldersChanged(record);
         }
     }
 
