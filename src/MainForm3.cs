@@ -283,7 +283,7 @@ public sealed class MainForm3 : BaseForm
     {
         Vault vault = Vault.GetInstance();
 
-        System.Drawing.Point? location = vault.GetSixthLocation();
+        System.Drawing.Point? location = vault.GetLauncherLocation();
         // Without a stored position the window opens at the default start position.
         if (location.HasValue)
         {
@@ -401,7 +401,7 @@ public sealed class MainForm3 : BaseForm
 
         Vault settings = Vault.GetInstance();
 
-        settings.SetSixthLocation(this.Location);
+        settings.SetLauncherLocation(this.Location);
     } // method 
 
 

@@ -139,9 +139,9 @@ internal static class UiHelper
             ret = new SaveDialog(caption, baseStyle);
             if (_noteForms.Count == 0)
             {
-                ret.Location = Vault.GetInstance().GetSecondLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
+                ret.Location = Vault.GetInstance().GetHandOutLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
                 ret.StartPosition = FormStartPosition.Manual;
-                var si = Vault.GetInstance().GetSecondSize();
+                var si = Vault.GetInstance().GetHandOutSize();
                 if (si != null)
                     ret.Size = si.Value;
             }
@@ -164,8 +164,8 @@ internal static class UiHelper
         SaveDialog ret = (SaveDialog)sender;
         if (_noteForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
-            Vault.GetInstance().SetSecondLocation(ret.Location);
-            Vault.GetInstance().SetSecondSize(ret.Size);
+            Vault.GetInstance().SetHandOutLocation(ret.Location);
+            Vault.GetInstance().SetHandOutSize(ret.Size);
         }
         _noteForms.Remove(ret);
     }
@@ -183,10 +183,10 @@ internal static class UiHelper
             ret = new RemoveDialog(baseStyle);
             if (_listForms.Count == 0)
             {
-                var si = Vault.GetInstance().GetThirdSize();
+                var si = Vault.GetInstance().GetReturnSize();
                 if (si != null)
                     ret.Size = si.Value;
-                ret.Location = Vault.GetInstance().GetThirdLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y + _myOwner.Size.Height - ret.Size.Height);
+                ret.Location = Vault.GetInstance().GetReturnLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y + _myOwner.Size.Height - ret.Size.Height);
                 ret.StartPosition = FormStartPosition.Manual;
             }
             ret.FormClosing += new FormClosingEventHandler(list_closing);
@@ -208,8 +208,8 @@ internal static class UiHelper
         RemoveDialog ret = (RemoveDialog)sender;
         if (_listForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
-            Vault.GetInstance().SetThirdLocation(ret.Location);
-            Vault.GetInstance().SetThirdSize(ret.Size);
+            Vault.GetInstance().SetReturnLocation(ret.Location);
+            Vault.GetInstance().SetReturnSize(ret.Size);
         }
         _listForms.Remove(ret);
     }
@@ -227,10 +227,10 @@ internal static class UiHelper
             ret = new OpenDialog(caption);
             if (_toolForms.Count == 0)
             {
-                var si = Vault.GetInstance().GetFourthSize();
+                var si = Vault.GetInstance().GetRenewSize();
                 if (si != null)
                     ret.Size = si.Value;
-                ret.Location = Vault.GetInstance().GetFourthLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y + (_myOwner.Size.Height - ret.Size.Height) / 2);
+                ret.Location = Vault.GetInstance().GetRenewLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y + (_myOwner.Size.Height - ret.Size.Height) / 2);
                 ret.StartPosition = FormStartPosition.Manual;
             }
             ret.FormClosing += new FormClosingEventHandler(tool_closing);
@@ -252,8 +252,8 @@ internal static class UiHelper
         OpenDialog ret = (OpenDialog)sender;
         if (_toolForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
-            Vault.GetInstance().SetFourthLocation(ret.Location);
-            Vault.GetInstance().SetFourthSize(ret.Size);
+            Vault.GetInstance().SetRenewLocation(ret.Location);
+            Vault.GetInstance().SetRenewSize(ret.Size);
         }
         _toolForms.Remove(ret);
     }
@@ -266,9 +266,9 @@ internal static class UiHelper
             ret = new ExportDialog();
             if (_settingsForms.Count == 0)
             {
-                ret.Location = Vault.GetInstance().GetFifthLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
+                ret.Location = Vault.GetInstance().GetOverviewLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
                 ret.StartPosition = FormStartPosition.Manual;
-                var si = Vault.GetInstance().GetFifthSize();
+                var si = Vault.GetInstance().GetOverviewSize();
                 if (si != null)
                     ret.Size = si.Value;
             }
@@ -290,8 +290,8 @@ internal static class UiHelper
         ExportDialog ret = (ExportDialog)sender;
         if (_settingsForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
-            Vault.GetInstance().SetFifthLocation(ret.Location);
-            Vault.GetInstance().SetFifthSize(ret.Size);
+            Vault.GetInstance().SetOverviewLocation(ret.Location);
+            Vault.GetInstance().SetOverviewSize(ret.Size);
         }
         _settingsForms.Remove(ret);
     }

@@ -146,19 +146,19 @@ public sealed class Vault
     {
         return GetDimensions<MainForm>();
     }
-    public void SetMainSize(Size? point)
+    public void SetMainSize(Size? size)
     {
-        if (point.HasValue)
+        if (size.HasValue)
         {
-            SetDimensions<MainForm>(point.Value);
+            SetDimensions<MainForm>(size.Value);
         }
     }
 
-    public Point? GetSecondLocation()
+    public Point? GetHandOutLocation()
     {
         return GetPosition<SaveDialog>();
     }
-    public void SetSecondLocation(Point? point)
+    public void SetHandOutLocation(Point? point)
     {
         if (point.HasValue)
         {
@@ -166,92 +166,92 @@ public sealed class Vault
         }
     }
 
-    public Size? GetSecondSize()
+    public Size? GetHandOutSize()
     {
         return GetDimensions<SaveDialog>();
     }
-    public void SetSecondSize(Size? point)
+    public void SetHandOutSize(Size? size)
     {
-        if (point.HasValue)
+        if (size.HasValue)
         {
-            SetDimensions<SaveDialog>(point.Value);
+            SetDimensions<SaveDialog>(size.Value);
         }
     }
 
-    public Point? GetThirdLocation()
+    public Point? GetReturnLocation()
     {
         return GetPosition<RemoveDialog>();
     }
-    public void SetThirdLocation(Point? point)
+    public void SetReturnLocation(Point? point)
     {
         if (point.HasValue)
         {
             SetPosition<RemoveDialog>(point.Value);
         }
     }
-    public Size? GetThirdSize()
+    public Size? GetReturnSize()
     {
         return GetDimensions<RemoveDialog>();
     }
-    public void SetThirdSize(Size? point)
+    public void SetReturnSize(Size? size)
     {
-        if (point.HasValue)
+        if (size.HasValue)
         {
-            SetDimensions<RemoveDialog>(point.Value);
+            SetDimensions<RemoveDialog>(size.Value);
         }
     }
 
-    public Point? GetFourthLocation()
+    public Point? GetRenewLocation()
     {
         return GetPosition<OpenDialog>();
     }
-    public void SetFourthLocation(Point? point)
+    public void SetRenewLocation(Point? point)
     {
         if (point.HasValue)
         {
             SetPosition<OpenDialog>(point.Value);
         }
     }
-    public Size? GetFourthSize()
+    public Size? GetRenewSize()
     {
         return GetDimensions<OpenDialog>();
     }
-    public void SetFourthSize(Size? point)
+    public void SetRenewSize(Size? size)
     {
-        if (point.HasValue)
+        if (size.HasValue)
         {
-            SetDimensions<OpenDialog>(point.Value);
+            SetDimensions<OpenDialog>(size.Value);
         }
     }
 
-    public Point? GetFifthLocation()
+    public Point? GetOverviewLocation()
     {
         return GetPosition<ExportDialog>();
     }
-    public void SetFifthLocation(Point? point)
+    public void SetOverviewLocation(Point? point)
     {
         if (point.HasValue)
         {
             SetPosition<ExportDialog>(point.Value);
         }
     }
-    public Size? GetFifthSize()
+    public Size? GetOverviewSize()
     {
         return GetDimensions<ExportDialog>();
     }
-    public void SetFifthSize(Size? point)
+    public void SetOverviewSize(Size? size)
     {
-        if (point.HasValue)
+        if (size.HasValue)
         {
-            SetDimensions<ExportDialog>(point.Value);
+            SetDimensions<ExportDialog>(size.Value);
         }
     }
 
-    public Point? GetSixthLocation()
+    public Point? GetLauncherLocation()
     {
         return GetPosition<MainForm3>();
     }
-    public void SetSixthLocation(Point? point)
+    public void SetLauncherLocation(Point? point)
     {
         if (point.HasValue)
         {
