@@ -465,7 +465,7 @@ public sealed class ExportDialog : BaseForm
 	{
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
-			UiHelper.OpenListWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
+			UiHelper.OpenReturnWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
 			// Searched again so that changes made in the opened tool show up.
 			this.suchergebnisse_initalisieren();
 		}
@@ -474,7 +474,7 @@ public sealed class ExportDialog : BaseForm
 	{
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
-			UiHelper.OpenToolWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
+			UiHelper.OpenRenewWith(true, this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
 			this.suchergebnisse_initalisieren();
 		}
 	}
@@ -485,7 +485,7 @@ public sealed class ExportDialog : BaseForm
 		{
 			bool nachOrdner = this.rbHinterlegtgruppenAlle.Checked;
 			string name = this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058));
-			UiHelper.OpenNoteWith(true, nachOrdner ? name : null, nachOrdner ? null : name);
+			UiHelper.OpenHandOutWith(true, nachOrdner ? name : null, nachOrdner ? null : name);
 		}
 	}
 	private void zeigen_Click(object sender, EventArgs e)

@@ -38,10 +38,10 @@ public sealed class MainForm3 : BaseForm
     {
         this.components = new System.ComponentModel.Container();
         this.mainButton = new System.Windows.Forms.Button();
-        this.noteButton = new System.Windows.Forms.Button();
-        this.listButton = new System.Windows.Forms.Button();
-        this.toolButton = new System.Windows.Forms.Button();
-        this.settingsButton = new System.Windows.Forms.Button();
+        this.handOutButton = new System.Windows.Forms.Button();
+        this.returnButton = new System.Windows.Forms.Button();
+        this.renewButton = new System.Windows.Forms.Button();
+        this.overviewButton = new System.Windows.Forms.Button();
         this.titleLabel = new System.Windows.Forms.Label();
         this.statisticsLabel = new System.Windows.Forms.Label();
         this.separatorLabel = new System.Windows.Forms.Label();
@@ -61,53 +61,53 @@ public sealed class MainForm3 : BaseForm
         this.mainButton.UseVisualStyleBackColor = true;
         this.mainButton.Click += new System.EventHandler(this.OnMainButtonClick);
         // 
-        // noteButton
+        // handOutButton
         // 
-        this.noteButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+        this.handOutButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                     | System.Windows.Forms.AnchorStyles.Right)));
-        this.noteButton.Location = new System.Drawing.Point(12, 153);
-        this.noteButton.Name = Localizer.GetString(910209952);
-        this.noteButton.Size = new System.Drawing.Size(105, 29);
-        this.noteButton.TabIndex = 1;
-        this.noteButton.Text = Localizer.GetString(910209969);
-        this.noteButton.UseVisualStyleBackColor = true;
-        this.noteButton.Click += new System.EventHandler(this.OnNoteButtonClick);
+        this.handOutButton.Location = new System.Drawing.Point(12, 153);
+        this.handOutButton.Name = Localizer.GetString(910209952);
+        this.handOutButton.Size = new System.Drawing.Size(105, 29);
+        this.handOutButton.TabIndex = 1;
+        this.handOutButton.Text = Localizer.GetString(910209969);
+        this.handOutButton.UseVisualStyleBackColor = true;
+        this.handOutButton.Click += new System.EventHandler(this.OnHandOutButtonClick);
         // 
-        // listButton
+        // returnButton
         // 
-        this.listButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+        this.returnButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                     | System.Windows.Forms.AnchorStyles.Right)));
-        this.listButton.Location = new System.Drawing.Point(12, 188);
-        this.listButton.Name = Localizer.GetString(910209423);
-        this.listButton.Size = new System.Drawing.Size(105, 29);
-        this.listButton.TabIndex = 2;
-        this.listButton.Text = Localizer.GetString(910209950);
-        this.listButton.UseVisualStyleBackColor = true;
-        this.listButton.Click += new System.EventHandler(this.OnListButtonClick);
+        this.returnButton.Location = new System.Drawing.Point(12, 188);
+        this.returnButton.Name = Localizer.GetString(910209423);
+        this.returnButton.Size = new System.Drawing.Size(105, 29);
+        this.returnButton.TabIndex = 2;
+        this.returnButton.Text = Localizer.GetString(910209950);
+        this.returnButton.UseVisualStyleBackColor = true;
+        this.returnButton.Click += new System.EventHandler(this.OnReturnButtonClick);
         // 
-        // toolButton
+        // renewButton
         // 
-        this.toolButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+        this.renewButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                     | System.Windows.Forms.AnchorStyles.Right)));
-        this.toolButton.Location = new System.Drawing.Point(12, 223);
-        this.toolButton.Name = Localizer.GetString(910209637);
-        this.toolButton.Size = new System.Drawing.Size(105, 29);
-        this.toolButton.TabIndex = 3;
-        this.toolButton.Text = Localizer.GetString(910209649);
-        this.toolButton.UseVisualStyleBackColor = true;
-        this.toolButton.Click += new System.EventHandler(this.OnToolButtonClick);
+        this.renewButton.Location = new System.Drawing.Point(12, 223);
+        this.renewButton.Name = Localizer.GetString(910209637);
+        this.renewButton.Size = new System.Drawing.Size(105, 29);
+        this.renewButton.TabIndex = 3;
+        this.renewButton.Text = Localizer.GetString(910209649);
+        this.renewButton.UseVisualStyleBackColor = true;
+        this.renewButton.Click += new System.EventHandler(this.OnRenewButtonClick);
         // 
-        // settingsButton
+        // overviewButton
         // 
-        this.settingsButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+        this.overviewButton.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                     | System.Windows.Forms.AnchorStyles.Right)));
-        this.settingsButton.Location = new System.Drawing.Point(12, 258);
-        this.settingsButton.Name = Localizer.GetString(910209631);
-        this.settingsButton.Size = new System.Drawing.Size(105, 80);
-        this.settingsButton.TabIndex = 4;
-        this.settingsButton.Text = Localizer.GetString(910209578);
-        this.settingsButton.UseVisualStyleBackColor = true;
-        this.settingsButton.Click += new System.EventHandler(this.OnSettingsButtonClick);
+        this.overviewButton.Location = new System.Drawing.Point(12, 258);
+        this.overviewButton.Name = Localizer.GetString(910209631);
+        this.overviewButton.Size = new System.Drawing.Size(105, 80);
+        this.overviewButton.TabIndex = 4;
+        this.overviewButton.Text = Localizer.GetString(910209578);
+        this.overviewButton.UseVisualStyleBackColor = true;
+        this.overviewButton.Click += new System.EventHandler(this.OnOverviewButtonClick);
         // 
         // titleLabel
         // 
@@ -172,10 +172,10 @@ public sealed class MainForm3 : BaseForm
         this.Controls.Add(this.separatorLabel);
         this.Controls.Add(this.statisticsLabel);
         this.Controls.Add(this.titleLabel);
-        this.Controls.Add(this.settingsButton);
-        this.Controls.Add(this.toolButton);
-        this.Controls.Add(this.listButton);
-        this.Controls.Add(this.noteButton);
+        this.Controls.Add(this.overviewButton);
+        this.Controls.Add(this.renewButton);
+        this.Controls.Add(this.returnButton);
+        this.Controls.Add(this.handOutButton);
         this.Controls.Add(this.mainButton);
         this.Icon = Resources.GetIcon();
         this.MaximizeBox = false;
@@ -207,7 +207,7 @@ public sealed class MainForm3 : BaseForm
 
 
     /// <summary>
-    /// Behandelt den Klick-Ereignis des Buttons noteButton in diesem Formular.
+    /// Behandelt den Klick-Ereignis des Buttons handOutButton in diesem Formular.
     /// </summary>
     /// <param name="sender">
     /// Die Quelle des Ereignisses.
@@ -215,15 +215,15 @@ public sealed class MainForm3 : BaseForm
     /// <param name="e">
     /// <c>System.EventArgs</c> das ein Standard-Ereignis darstellt, das keine Ereignisdaten enthält.
     /// </param>
-    private void OnNoteButtonClick(object sender, EventArgs e)
+    private void OnHandOutButtonClick(object sender, EventArgs e)
     {
-        UiHelper.OpenNote(false);
+        UiHelper.OpenHandOut(false);
 
     } // method 
 
 
     /// <summary>
-    /// Behandelt den Klick-Ereignis des Buttons listButton in diesem Formular.
+    /// Behandelt den Klick-Ereignis des Buttons returnButton in diesem Formular.
     /// </summary>
     /// <param name="sender">
     /// Die Quelle des Ereignisses.
@@ -231,15 +231,15 @@ public sealed class MainForm3 : BaseForm
     /// <param name="e">
     /// <c>System.EventArgs</c> das ein Standard-Ereignis darstellt, das keine Ereignisdaten enthält.
     /// </param>
-    private void OnListButtonClick(object sender, EventArgs e)
+    private void OnReturnButtonClick(object sender, EventArgs e)
     {
-        UiHelper.OpenList(false);
+        UiHelper.OpenReturn(false);
 
     } // method 
 
 
     /// <summary>
-    /// Behandelt den Klick-Ereignis des Buttons toolButton in diesem Formular.
+    /// Behandelt den Klick-Ereignis des Buttons renewButton in diesem Formular.
     /// </summary>
     /// <param name="sender">
     /// Die Quelle des Ereignisses.
@@ -247,15 +247,15 @@ public sealed class MainForm3 : BaseForm
     /// <param name="e">
     /// <c>System.EventArgs</c> das ein Standard-Ereignis darstellt, das keine Ereignisdaten enthält.
     /// </param>
-    private void OnToolButtonClick(object sender, EventArgs e)
+    private void OnRenewButtonClick(object sender, EventArgs e)
     {
-        UiHelper.OpenTool(false);
+        UiHelper.OpenRenew(false);
 
     } // method 
 
 
     /// <summary>
-    /// Behandelt den Klick-Ereignis des Buttons settingsButton in diesem Formular.
+    /// Behandelt den Klick-Ereignis des Buttons overviewButton in diesem Formular.
     /// </summary>
     /// <param name="sender">
     /// Die Quelle des Ereignisses.
@@ -263,9 +263,9 @@ public sealed class MainForm3 : BaseForm
     /// <param name="e">
     /// <c>System.EventArgs</c> das ein Standard-Ereignis darstellt, das keine Ereignisdaten enthält.
     /// </param>
-    private void OnSettingsButtonClick(object sender, EventArgs e)
+    private void OnOverviewButtonClick(object sender, EventArgs e)
     {
-        UiHelper.OpenSettings(false);
+        UiHelper.OpenOverview(false);
 
     } // method 
 
@@ -467,10 +467,10 @@ public sealed class MainForm3 : BaseForm
     private int licenseCounter;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Button mainButton;
-    private System.Windows.Forms.Button noteButton;
-    private System.Windows.Forms.Button listButton;
-    private System.Windows.Forms.Button toolButton;
-    private System.Windows.Forms.Button settingsButton;
+    private System.Windows.Forms.Button handOutButton;
+    private System.Windows.Forms.Button returnButton;
+    private System.Windows.Forms.Button renewButton;
+    private System.Windows.Forms.Button overviewButton;
     private System.Windows.Forms.Label titleLabel;
     private System.Windows.Forms.Label statisticsLabel;
     private System.Windows.Forms.Label separatorLabel;

@@ -5,12 +5,12 @@ using System.Windows.Forms;
 
 internal static class UiHelper
 {
-    private static MainForm3 _myOwner;
+    private static MainForm3 _launcher;
     private static System.Collections.Generic.List<MainForm> _childForms = new System.Collections.Generic.List<MainForm>();
-    private static System.Collections.Generic.List<SaveDialog> _noteForms = new System.Collections.Generic.List<SaveDialog>();
-    private static System.Collections.Generic.List<RemoveDialog> _listForms = new System.Collections.Generic.List<RemoveDialog>();
-    private static System.Collections.Generic.List<OpenDialog> _toolForms = new System.Collections.Generic.List<OpenDialog>();
-    private static System.Collections.Generic.List<ExportDialog> _settingsForms = new System.Collections.Generic.List<ExportDialog>();
+    private static System.Collections.Generic.List<SaveDialog> _handOutForms = new System.Collections.Generic.List<SaveDialog>();
+    private static System.Collections.Generic.List<RemoveDialog> _returnForms = new System.Collections.Generic.List<RemoveDialog>();
+    private static System.Collections.Generic.List<OpenDialog> _renewForms = new System.Collections.Generic.List<OpenDialog>();
+    private static System.Collections.Generic.List<ExportDialog> _overviewForms = new System.Collections.Generic.List<ExportDialog>();
 
     [STAThread]
     private static void Main()
@@ -30,46 +30,46 @@ internal static class UiHelper
         Thread.Sleep(Licensing.IsActivated() ? 1500 : 8000);
         splash.Close();
 
-        _myOwner = new();
-        Application.Run(_myOwner);
+        _launcher = new();
+        Application.Run(_launcher);
 
         while (_childForms.Count > 0)
             child_closing(_childForms[_childForms.Count - 1], null);
-        while (_settingsForms.Count > 0)
-            settings_closing(_settingsForms[_settingsForms.Count - 1], null);
-        while (_noteForms.Count > 0)
-            note_closing(_noteForms[_noteForms.Count - 1], null);
-        while (_listForms.Count > 0)
-            list_closing(_listForms[_listForms.Count - 1], null);
-        while (_toolForms.Count > 0)
-            tool_closing(_toolForms[_toolForms.Count - 1], null);
+        while (_overviewForms.Count > 0)
+            overview_closing(_overviewForms[_overviewForms.Count - 1], null);
+        while (_handOutForms.Count > 0)
+            handOut_closing(_handOutForms[_handOutForms.Count - 1], null);
+        while (_returnForms.Count > 0)
+            return_closing(_returnForms[_returnForms.Count - 1], null);
+        while (_renewForms.Count > 0)
+            renew_closing(_renewForms[_renewForms.Count - 1], null);
 
         Vault.GetInstance().InvalidateAll();
     }
 
     private static void _specialKeyF10(System.Object sender, EventArgs e)
     {
-        ExportDialog el = OpenSettings(true);
+        OpenOverview(true);
     }
 
     private static void _specialKeyF6(System.Object sender, EventArgs e)
     {
-        OpenDialog el = OpenTool(true);
+        OpenRenew(true);
     }
 
     private static void _specialKeyF4(System.Object sender, EventArgs e)
     {
-        RemoveDialog el = OpenList(true);
+        OpenReturn(true);
     }
 
     private static void _specialKeyF3(System.Object sender, EventArgs e)
     {
-        SaveDialog el = OpenNote(true);
+        OpenHandOut(true);
     }
 
     private static void _specialKeyF2(System.Object sender, EventArgs e)
     {
-        MainForm el = OpenChildForm(true);
+        OpenChildForm(true);
     }
 
     public static String ToSingleLine(String ins)
@@ -96,7 +96,7 @@ internal static class UiHelper
             ret = new MainForm();
             if (_childForms.Count == 0)
             {
-                ret.Location = Vault.GetInstance().GetMainLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
+                ret.Location = Vault.GetInstance().GetMainLocation() ?? new Point(_launcher.Location.X + _launcher.Size.Width, _launcher.Location.Y);
                 ret.StartPosition = FormStartPosition.Manual;
                 var si = Vault.GetInstance().GetMainSize();
                 if (si != null)
@@ -126,174 +126,174 @@ internal static class UiHelper
         _childForms.Remove(ret);
     }
 
-    public static SaveDialog OpenNote(bool topmost)
+    public static SaveDialog OpenHandOut(bool topmost)
     {
-        return OpenNoteWith(topmost, null, null);
+        return OpenHandOutWith(topmost, null, null);
     }
 
-    public static SaveDialog OpenNoteWith(bool topmost, String caption, String baseStyle)
+    public static SaveDialog OpenHandOutWith(bool topmost, String folderFilter, String tagFilter)
     {
         SaveDialog ret;
-        if (!topmost || _noteForms.Count == 0)
+        if (!topmost || _handOutForms.Count == 0)
         {
-            ret = new SaveDialog(caption, baseStyle);
-            if (_noteForms.Count == 0)
+            ret = new SaveDialog(folderFilter, tagFilter);
+            if (_handOutForms.Count == 0)
             {
-                ret.Location = Vault.GetInstance().GetHandOutLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
+                ret.Location = Vault.GetInstance().GetHandOutLocation() ?? new Point(_launcher.Location.X + _launcher.Size.Width, _launcher.Location.Y);
                 ret.StartPosition = FormStartPosition.Manual;
                 var si = Vault.GetInstance().GetHandOutSize();
                 if (si != null)
                     ret.Size = si.Value;
             }
-            ret.FormClosing += new FormClosingEventHandler(note_closing);
-            _noteForms.Add(ret);
+            ret.FormClosing += new FormClosingEventHandler(handOut_closing);
+            _handOutForms.Add(ret);
             ret.Show();
         }
         else
         {
-            ret = _noteForms[_noteForms.Count - 1];
-            ret.SetFilters(caption, baseStyle);
+            ret = _handOutForms[_handOutForms.Count - 1];
+            ret.SetFilters(folderFilter, tagFilter);
             ret.BringToFront();
         }
         ret.FocusLeftFilter();
         return ret;
     }
 
-    private static void note_closing(object sender, FormClosingEventArgs e)
+    private static void handOut_closing(object sender, FormClosingEventArgs e)
     {
         SaveDialog ret = (SaveDialog)sender;
-        if (_noteForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
+        if (_handOutForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
             Vault.GetInstance().SetHandOutLocation(ret.Location);
             Vault.GetInstance().SetHandOutSize(ret.Size);
         }
-        _noteForms.Remove(ret);
+        _handOutForms.Remove(ret);
     }
 
-    public static RemoveDialog OpenList(bool topmost)
+    public static RemoveDialog OpenReturn(bool topmost)
     {
-        return OpenListWith(topmost, null);
+        return OpenReturnWith(topmost, null);
     }
 
-    public static RemoveDialog OpenListWith(bool topmost, String baseStyle)
+    public static RemoveDialog OpenReturnWith(bool topmost, String tagName)
     {
         RemoveDialog ret;
-        if (!topmost || _listForms.Count == 0)
+        if (!topmost || _returnForms.Count == 0)
         {
-            ret = new RemoveDialog(baseStyle);
-            if (_listForms.Count == 0)
+            ret = new RemoveDialog(tagName);
+            if (_returnForms.Count == 0)
             {
                 var si = Vault.GetInstance().GetReturnSize();
                 if (si != null)
                     ret.Size = si.Value;
-                ret.Location = Vault.GetInstance().GetReturnLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y + _myOwner.Size.Height - ret.Size.Height);
+                ret.Location = Vault.GetInstance().GetReturnLocation() ?? new Point(_launcher.Location.X + _launcher.Size.Width, _launcher.Location.Y + _launcher.Size.Height - ret.Size.Height);
                 ret.StartPosition = FormStartPosition.Manual;
             }
-            ret.FormClosing += new FormClosingEventHandler(list_closing);
-            _listForms.Add(ret);
+            ret.FormClosing += new FormClosingEventHandler(return_closing);
+            _returnForms.Add(ret);
             ret.Show();
         }
         else
         {
-            ret = _listForms[_listForms.Count - 1];
-            ret.SetComboValue(baseStyle);
+            ret = _returnForms[_returnForms.Count - 1];
+            ret.SetComboValue(tagName);
             ret.BringToFront();
         }
         ret.FocusSearch();
         return ret;
     }
 
-    private static void list_closing(object sender, FormClosingEventArgs e)
+    private static void return_closing(object sender, FormClosingEventArgs e)
     {
         RemoveDialog ret = (RemoveDialog)sender;
-        if (_listForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
+        if (_returnForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
             Vault.GetInstance().SetReturnLocation(ret.Location);
             Vault.GetInstance().SetReturnSize(ret.Size);
         }
-        _listForms.Remove(ret);
+        _returnForms.Remove(ret);
     }
 
-    public static OpenDialog OpenTool(bool topmost)
+    public static OpenDialog OpenRenew(bool topmost)
     {
-        return OpenToolWith(topmost, null);
+        return OpenRenewWith(topmost, null);
     }
 
-    public static OpenDialog OpenToolWith(bool topmost, String caption)
+    public static OpenDialog OpenRenewWith(bool topmost, String searchText)
     {
         OpenDialog ret;
-        if (!topmost || _toolForms.Count == 0)
+        if (!topmost || _renewForms.Count == 0)
         {
-            ret = new OpenDialog(caption);
-            if (_toolForms.Count == 0)
+            ret = new OpenDialog(searchText);
+            if (_renewForms.Count == 0)
             {
                 var si = Vault.GetInstance().GetRenewSize();
                 if (si != null)
                     ret.Size = si.Value;
-                ret.Location = Vault.GetInstance().GetRenewLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y + (_myOwner.Size.Height - ret.Size.Height) / 2);
+                ret.Location = Vault.GetInstance().GetRenewLocation() ?? new Point(_launcher.Location.X + _launcher.Size.Width, _launcher.Location.Y + (_launcher.Size.Height - ret.Size.Height) / 2);
                 ret.StartPosition = FormStartPosition.Manual;
             }
-            ret.FormClosing += new FormClosingEventHandler(tool_closing);
-            _toolForms.Add(ret);
+            ret.FormClosing += new FormClosingEventHandler(renew_closing);
+            _renewForms.Add(ret);
             ret.Show();
         }
         else
         {
-            ret = _toolForms[_toolForms.Count - 1];
-            ret.SetSearchText(caption);
+            ret = _renewForms[_renewForms.Count - 1];
+            ret.SetSearchText(searchText);
             ret.BringToFront();
         }
         ret.SetInitialFocus();
         return ret;
     }
 
-    private static void tool_closing(object sender, FormClosingEventArgs e)
+    private static void renew_closing(object sender, FormClosingEventArgs e)
     {
         OpenDialog ret = (OpenDialog)sender;
-        if (_toolForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
+        if (_renewForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
             Vault.GetInstance().SetRenewLocation(ret.Location);
             Vault.GetInstance().SetRenewSize(ret.Size);
         }
-        _toolForms.Remove(ret);
+        _renewForms.Remove(ret);
     }
 
-    public static ExportDialog OpenSettings(bool topmost)
+    public static ExportDialog OpenOverview(bool topmost)
     {
         ExportDialog ret;
-        if (!topmost || _settingsForms.Count == 0)
+        if (!topmost || _overviewForms.Count == 0)
         {
             ret = new ExportDialog();
-            if (_settingsForms.Count == 0)
+            if (_overviewForms.Count == 0)
             {
-                ret.Location = Vault.GetInstance().GetOverviewLocation() ?? new Point(_myOwner.Location.X + _myOwner.Size.Width, _myOwner.Location.Y);
+                ret.Location = Vault.GetInstance().GetOverviewLocation() ?? new Point(_launcher.Location.X + _launcher.Size.Width, _launcher.Location.Y);
                 ret.StartPosition = FormStartPosition.Manual;
                 var si = Vault.GetInstance().GetOverviewSize();
                 if (si != null)
                     ret.Size = si.Value;
             }
-            ret.FormClosing += new FormClosingEventHandler(settings_closing);
-            _settingsForms.Add(ret);
+            ret.FormClosing += new FormClosingEventHandler(overview_closing);
+            _overviewForms.Add(ret);
             ret.Show();
         }
         else
         {
-            ret = _settingsForms[_settingsForms.Count - 1];
+            ret = _overviewForms[_overviewForms.Count - 1];
             ret.BringToFront();
         }
         ret.FocusSearch();
         return ret;
     }
 
-    private static void settings_closing(object sender, FormClosingEventArgs e)
+    private static void overview_closing(object sender, FormClosingEventArgs e)
     {
         ExportDialog ret = (ExportDialog)sender;
-        if (_settingsForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
+        if (_overviewForms.Count == 1 && ret.WindowState != FormWindowState.Minimized)
         {
             Vault.GetInstance().SetOverviewLocation(ret.Location);
             Vault.GetInstance().SetOverviewSize(ret.Size);
         }
-        _settingsForms.Remove(ret);
+        _overviewForms.Remove(ret);
     }
 
     internal static void AppendLine(ref System.Text.StringBuilder sb, String ins)

@@ -49,7 +49,7 @@ internal static class TestApp
             HotKeys.SpecialKeys[key] = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), handler);
         }
         MainForm3 launcher = new MainForm3();
-        typeof(UiHelper).GetField("_myOwner", Hidden).SetValue(null, launcher);
+        typeof(UiHelper).GetField("_launcher", Hidden).SetValue(null, launcher);
         Show(launcher);
         return launcher;
     }
