@@ -34,12 +34,12 @@ public sealed class ExportDialog : BaseForm
 	private System.Windows.Forms.ListView objektListe;
 	private System.Windows.Forms.Button zeigen;
 	private System.Windows.Forms.Timer aktualisierungsVerzoegerung;
-	private System.Windows.Forms.Button abbestellen;
-	private System.Windows.Forms.Button bestellen;
+	private System.Windows.Forms.Button verlaengern;
+	private System.Windows.Forms.Button zurueckgeben;
 	private System.Windows.Forms.RadioButton rbNachDatum;
 	private System.Windows.Forms.RadioButton rbAlleNachDatum;
 	private System.Windows.Forms.RadioButton rbObjektNachname;
-	private System.Windows.Forms.Button loeschen;
+	private System.Windows.Forms.Button ausgeben;
 	private System.Windows.Forms.RadioButton rbHinterlegtgruppenAlle;
 	private System.Windows.Forms.ComboBox cbDaten;
 	private System.Windows.Forms.Label llDaten;
@@ -461,7 +461,7 @@ public sealed class ExportDialog : BaseForm
 	}
 	#endregion
 	#region Button Events
-	private void bestellen_Click(object sender, EventArgs e)
+	private void zurueckgeben_Click(object sender, EventArgs e)
 	{
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
@@ -470,7 +470,7 @@ public sealed class ExportDialog : BaseForm
 			this.suchergebnisse_initalisieren();
 		}
 	}
-	private void abbestellen_Click(object sender, EventArgs e)
+	private void verlaengern_Click(object sender, EventArgs e)
 	{
 		if (this.objektListe.SelectedIndices.Count > 0)
 		{
@@ -478,7 +478,7 @@ public sealed class ExportDialog : BaseForm
 			this.suchergebnisse_initalisieren();
 		}
 	}
-	private void loeschen_Click(object sender, EventArgs e)
+	private void ausgeben_Click(object sender, EventArgs e)
 	{
 		//Läuft nur ab wenn tatsächlich eine Auswahl getroffen worden ist.
 		if (this.objektListe.SelectedIndices.Count > 0)
@@ -636,9 +636,9 @@ public sealed class ExportDialog : BaseForm
 		this.suchen = new System.Windows.Forms.TextBox();
 		this.objektListe = new System.Windows.Forms.ListView();
 		this.zeigen = new System.Windows.Forms.Button();
-		this.abbestellen = new System.Windows.Forms.Button();
-		this.bestellen = new System.Windows.Forms.Button();
-		this.loeschen = new System.Windows.Forms.Button();
+		this.verlaengern = new System.Windows.Forms.Button();
+		this.zurueckgeben = new System.Windows.Forms.Button();
+		this.ausgeben = new System.Windows.Forms.Button();
 		this.aktualisierungsVerzoegerung = new System.Windows.Forms.Timer(this.components);
 		this.rbNachDatum = new System.Windows.Forms.RadioButton();
 		this.rbAlleNachDatum = new System.Windows.Forms.RadioButton();
@@ -680,15 +680,15 @@ public sealed class ExportDialog : BaseForm
 			if (auswahl) {
 				if (!this.rbHinterlegtgruppenAlle.Checked) {
 					Record l = this.venwaltung.FindFolder(this.anzeigeObjekte[this.objektListe.SelectedIndices[0]].Get(Localizer.GetString(910209058)));
-					this.abbestellen.Enabled =
-					this.bestellen.Enabled = 
+					this.verlaengern.Enabled =
+					this.zurueckgeben.Enabled = 
 					!(null == l);
-					this.loeschen.Enabled = null == l;
+					this.ausgeben.Enabled = null == l;
 				}
 			} else {
-				this.abbestellen.Enabled =
-				this.bestellen.Enabled =
-				this.loeschen.Enabled = false;
+				this.verlaengern.Enabled =
+				this.zurueckgeben.Enabled =
+				this.ausgeben.Enabled = false;
 			}
 			this.zeigen.Enabled = auswahl;
 		});
@@ -696,41 +696,41 @@ public sealed class ExportDialog : BaseForm
 		this.objektListe.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.objektListe_klick);
 		this.objektListe.RetrieveVirtualItem += new System.Windows.Forms.RetrieveVirtualItemEventHandler(this.objektListe_anzeigen);
 		// 
-		// abbestellen
+		// verlaengern
 		// 
-		this.abbestellen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-		this.abbestellen.Enabled = false;
-		this.abbestellen.Location = new System.Drawing.Point(382, 419);
-		this.abbestellen.Name = Localizer.GetString(910210803);
-		this.abbestellen.Size = new System.Drawing.Size(75, 23);
-		this.abbestellen.TabIndex = 18;
-		this.abbestellen.Text = Localizer.GetString(910210779);
-		this.abbestellen.UseVisualStyleBackColor = true;
-		this.abbestellen.Click += new System.EventHandler(this.abbestellen_Click);
+		this.verlaengern.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+		this.verlaengern.Enabled = false;
+		this.verlaengern.Location = new System.Drawing.Point(382, 419);
+		this.verlaengern.Name = Localizer.GetString(910210803);
+		this.verlaengern.Size = new System.Drawing.Size(75, 23);
+		this.verlaengern.TabIndex = 18;
+		this.verlaengern.Text = Localizer.GetString(910210779);
+		this.verlaengern.UseVisualStyleBackColor = true;
+		this.verlaengern.Click += new System.EventHandler(this.verlaengern_Click);
 		// 
-		// bestellen
+		// zurueckgeben
 		// 
-		this.bestellen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-		this.bestellen.Enabled = false;
-		this.bestellen.Location = new System.Drawing.Point(301, 419);
-		this.bestellen.Name = Localizer.GetString(910210724);
-		this.bestellen.Size = new System.Drawing.Size(75, 23);
-		this.bestellen.TabIndex = 16;
-		this.bestellen.Text = Localizer.GetString(910210602);
-		this.bestellen.UseVisualStyleBackColor = true;
-		this.bestellen.Click += new System.EventHandler(this.bestellen_Click);
+		this.zurueckgeben.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+		this.zurueckgeben.Enabled = false;
+		this.zurueckgeben.Location = new System.Drawing.Point(301, 419);
+		this.zurueckgeben.Name = Localizer.GetString(910210724);
+		this.zurueckgeben.Size = new System.Drawing.Size(75, 23);
+		this.zurueckgeben.TabIndex = 16;
+		this.zurueckgeben.Text = Localizer.GetString(910210602);
+		this.zurueckgeben.UseVisualStyleBackColor = true;
+		this.zurueckgeben.Click += new System.EventHandler(this.zurueckgeben_Click);
 		// 
-		// loeschen
+		// ausgeben
 		// 
-		this.loeschen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-		this.loeschen.Enabled = false;
-		this.loeschen.Location = new System.Drawing.Point(463, 419);
-		this.loeschen.Name = Localizer.GetString(910210739);
-		this.loeschen.Size = new System.Drawing.Size(75, 23);
-		this.loeschen.TabIndex = 13;
-		this.loeschen.Text = Localizer.GetString(910210712);
-		this.loeschen.UseVisualStyleBackColor = true;
-		this.loeschen.Click += new System.EventHandler(this.loeschen_Click);
+		this.ausgeben.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+		this.ausgeben.Enabled = false;
+		this.ausgeben.Location = new System.Drawing.Point(463, 419);
+		this.ausgeben.Name = Localizer.GetString(910210739);
+		this.ausgeben.Size = new System.Drawing.Size(75, 23);
+		this.ausgeben.TabIndex = 13;
+		this.ausgeben.Text = Localizer.GetString(910210712);
+		this.ausgeben.UseVisualStyleBackColor = true;
+		this.ausgeben.Click += new System.EventHandler(this.ausgeben_Click);
 		// 
 		// aktualisierungsVerzoegerung
 		// 
@@ -866,12 +866,12 @@ public sealed class ExportDialog : BaseForm
 		this.Controls.Add(this.rbHinterlegtgruppenAlle);
 		this.Controls.Add(this.objektListe);
 		this.Controls.Add(this.zeigen);
-		this.Controls.Add(this.bestellen);
-		this.Controls.Add(this.abbestellen);
+		this.Controls.Add(this.zurueckgeben);
+		this.Controls.Add(this.verlaengern);
 		this.Controls.Add(this.rbObjektNachname);
 		this.Controls.Add(this.rbAlleNachDatum);
 		this.Controls.Add(this.rbNachDatum);
-		this.Controls.Add(this.loeschen);
+		this.Controls.Add(this.ausgeben);
 		this.Controls.Add(this.suchen);
 		this.Icon = Resources.GetIcon();
 		this.MinimumSize = new System.Drawing.Size(524, 189);
