@@ -32,14 +32,14 @@ public sealed partial class CountdownDialog : Form {
         return this.choice;
     }
 
-    public void SetChoice( CountdownDialog.CountdownMode f ) {
-        this.choice = f;
+    public void SetChoice( CountdownDialog.CountdownMode choice ) {
+        this.choice = choice;
     }
 
     void CountdownDialog_Load( object sender, EventArgs e ) {
-        this.cancelOneRadio.Text = this.cancelOneRadio.Text.Replace( Localizer.GetString(910206667), this.GetTargetDate().Date.ToShortDateString() );
-        this.cancelOneRadio.Text = this.cancelOneRadio.Text.Replace( Localizer.GetString(910206680), this.GetCount().ToString() );
-        this.cancelAllRadio.Text = this.cancelAllRadio.Text.Replace( Localizer.GetString(910206680), ((this.GetTargetDate() - DateTime.Now).Days + 1).ToString() );
+        this.defaultDateRadio.Text = this.defaultDateRadio.Text.Replace( Localizer.GetString(910206667), this.GetTargetDate().Date.ToShortDateString() );
+        this.defaultDateRadio.Text = this.defaultDateRadio.Text.Replace( Localizer.GetString(910206680), this.GetCount().ToString() );
+        this.defaultPeriodRadio.Text = this.defaultPeriodRadio.Text.Replace( Localizer.GetString(910206680), ((this.GetTargetDate() - DateTime.Now).Days + 1).ToString() );
     }
 
     protected override void Dispose( bool disposing ) {
@@ -59,9 +59,9 @@ public sealed partial class CountdownDialog : Form {
         System.ComponentModel.ComponentResourceManager resources = 
             new System.ComponentModel.ComponentResourceManager( typeof( CountdownDialog ) );
         this.infoLabel = new System.Windows.Forms.Label();
-        this.cancelAllRadio = new System.Windows.Forms.RadioButton();
-        this.cancelOneRadio = new System.Windows.Forms.RadioButton();
-        this.dontRescheduleRadio = new System.Windows.Forms.RadioButton();
+        this.defaultPeriodRadio = new System.Windows.Forms.RadioButton();
+        this.defaultDateRadio = new System.Windows.Forms.RadioButton();
+        this.thisItemOnlyRadio = new System.Windows.Forms.RadioButton();
         this.okButton = new System.Windows.Forms.Button();
         this.cancelButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
@@ -76,43 +76,43 @@ public sealed partial class CountdownDialog : Form {
         this.infoLabel.TabIndex = 0;
         this.infoLabel.Text = Localizer.GetString(910206637);
         // 
-        // cancelAllRadio
+        // defaultPeriodRadio
         // 
-        this.cancelAllRadio.Anchor = (( System.Windows.Forms.AnchorStyles.Top |
+        this.defaultPeriodRadio.Anchor = (( System.Windows.Forms.AnchorStyles.Top |
             System.Windows.Forms.AnchorStyles.Left ) | 
             System.Windows.Forms.AnchorStyles.Right);
-        this.cancelAllRadio.Location = new System.Drawing.Point( 12, 105 );
-        this.cancelAllRadio.Name = Localizer.GetString(910207330);
-        this.cancelAllRadio.Size = new System.Drawing.Size( 422, 24 );
-        this.cancelAllRadio.TabIndex = 1;
-        this.cancelAllRadio.Text = Localizer.GetString(910207321);
-        this.cancelAllRadio.UseVisualStyleBackColor = true;
+        this.defaultPeriodRadio.Location = new System.Drawing.Point( 12, 105 );
+        this.defaultPeriodRadio.Name = Localizer.GetString(910207330);
+        this.defaultPeriodRadio.Size = new System.Drawing.Size( 422, 24 );
+        this.defaultPeriodRadio.TabIndex = 1;
+        this.defaultPeriodRadio.Text = Localizer.GetString(910207321);
+        this.defaultPeriodRadio.UseVisualStyleBackColor = true;
         // 
-        // cancelOneRadio
+        // defaultDateRadio
         // 
-        this.cancelOneRadio.Anchor = (( System.Windows.Forms.AnchorStyles.Top | 
+        this.defaultDateRadio.Anchor = (( System.Windows.Forms.AnchorStyles.Top | 
             System.Windows.Forms.AnchorStyles.Left ) | 
             System.Windows.Forms.AnchorStyles.Right);
-        this.cancelOneRadio.Location = new System.Drawing.Point( 12, 62 );
-        this.cancelOneRadio.Name = Localizer.GetString(910207233);
-        this.cancelOneRadio.Size = new System.Drawing.Size( 422, 37 );
-        this.cancelOneRadio.TabIndex = 2;
-        this.cancelOneRadio.Text = Localizer.GetString(910207463);
-        this.cancelOneRadio.UseVisualStyleBackColor = true;
+        this.defaultDateRadio.Location = new System.Drawing.Point( 12, 62 );
+        this.defaultDateRadio.Name = Localizer.GetString(910207233);
+        this.defaultDateRadio.Size = new System.Drawing.Size( 422, 37 );
+        this.defaultDateRadio.TabIndex = 2;
+        this.defaultDateRadio.Text = Localizer.GetString(910207463);
+        this.defaultDateRadio.UseVisualStyleBackColor = true;
         // 
-        // dontRescheduleRadio
+        // thisItemOnlyRadio
         // 
-        this.dontRescheduleRadio.Anchor = (( System.Windows.Forms.AnchorStyles.Top | 
+        this.thisItemOnlyRadio.Anchor = (( System.Windows.Forms.AnchorStyles.Top | 
             System.Windows.Forms.AnchorStyles.Left ) | 
             System.Windows.Forms.AnchorStyles.Right);
-        this.dontRescheduleRadio.Checked = true;
-        this.dontRescheduleRadio.Location = new System.Drawing.Point( 12, 32 );
-        this.dontRescheduleRadio.Name = Localizer.GetString(910207051);
-        this.dontRescheduleRadio.Size = new System.Drawing.Size( 422, 24 );
-        this.dontRescheduleRadio.TabIndex = 3;
-        this.dontRescheduleRadio.TabStop = true;
-        this.dontRescheduleRadio.Text = Localizer.GetString(910207016);
-        this.dontRescheduleRadio.UseVisualStyleBackColor = true;
+        this.thisItemOnlyRadio.Checked = true;
+        this.thisItemOnlyRadio.Location = new System.Drawing.Point( 12, 32 );
+        this.thisItemOnlyRadio.Name = Localizer.GetString(910207051);
+        this.thisItemOnlyRadio.Size = new System.Drawing.Size( 422, 24 );
+        this.thisItemOnlyRadio.TabIndex = 3;
+        this.thisItemOnlyRadio.TabStop = true;
+        this.thisItemOnlyRadio.Text = Localizer.GetString(910207016);
+        this.thisItemOnlyRadio.UseVisualStyleBackColor = true;
         // 
         // okButton
         // 
@@ -125,11 +125,11 @@ public sealed partial class CountdownDialog : Form {
         this.okButton.Text = Localizer.GetString(910207205);
         this.okButton.UseVisualStyleBackColor = true;
         this.okButton.Click += ( sender, e ) => {
-            if( this.cancelAllRadio.Checked ) {
+            if( this.defaultPeriodRadio.Checked ) {
                 this.SetChoice( CountdownDialog.CountdownMode.SetAsDefaultPeriod );
-            } else if( this.cancelOneRadio.Checked ) {
+            } else if( this.defaultDateRadio.Checked ) {
                 this.SetChoice( CountdownDialog.CountdownMode.SetAsDefaultDate );
-            } else if( this.dontRescheduleRadio.Checked ) {
+            } else if( this.thisItemOnlyRadio.Checked ) {
                 this.SetChoice( CountdownDialog.CountdownMode.ThisItemOnly );
             }
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -163,9 +163,9 @@ public sealed partial class CountdownDialog : Form {
         this.ClientSize = new System.Drawing.Size( 446, 172 );
         this.Controls.Add( this.cancelButton );
         this.Controls.Add( this.okButton );
-        this.Controls.Add( this.dontRescheduleRadio );
-        this.Controls.Add( this.cancelOneRadio );
-        this.Controls.Add( this.cancelAllRadio );
+        this.Controls.Add( this.thisItemOnlyRadio );
+        this.Controls.Add( this.defaultDateRadio );
+        this.Controls.Add( this.defaultPeriodRadio );
         this.Controls.Add( this.infoLabel );
         this.Icon = Resources.GetIcon();
         this.MaximizeBox = false;
@@ -181,9 +181,9 @@ public sealed partial class CountdownDialog : Form {
 
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Label infoLabel;
-    private System.Windows.Forms.RadioButton cancelAllRadio;
-    private System.Windows.Forms.RadioButton cancelOneRadio;
-    private System.Windows.Forms.RadioButton dontRescheduleRadio;
+    private System.Windows.Forms.RadioButton defaultPeriodRadio;
+    private System.Windows.Forms.RadioButton defaultDateRadio;
+    private System.Windows.Forms.RadioButton thisItemOnlyRadio;
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
 

@@ -37,17 +37,17 @@ public class HandOutTests
         HandOut(dialog, chosen, "cancelButton", null);
         Assert.Empty(vault.Items.GetAllEntries());
 
-        HandOut(dialog, chosen, "okButton", "dontRescheduleRadio");
+        HandOut(dialog, chosen, "okButton", "thisItemOnlyRadio");
         Assert.Equal(chosen.ToShortDateString(), Due(vault, "t1"));
         Assert.Equal(DateTime.Today, TestApp.Get<DateTimePicker>(dialog, "expiryPicker").Value.Date);
         Assert.Equal(DateTime.Today, vault.GetExpiry().Date);
 
-        HandOut(dialog, chosen, "okButton", "cancelOneRadio");
+        HandOut(dialog, chosen, "okButton", "defaultDateRadio");
         Assert.Equal(chosen.ToShortDateString(), Due(vault, "t2"));
         Assert.Equal(chosen, vault.GetExpiry());
         Assert.Equal(0, vault.GetSessionLength().Days);
 
-        HandOut(dialog, chosen.AddDays(2), "okButton", "cancelAllRadio");
+        HandOut(dialog, chosen.AddDays(2), "okButton", "defaultPeriodRadio");
         Assert.Equal(chosen.AddDays(2).ToShortDateString(), Due(vault, "t3"));
         Assert.Equal(12, vault.GetSessionLength().Days);
         Assert.Equal(chosen.AddDays(2), vault.GetExpiry().Date);
