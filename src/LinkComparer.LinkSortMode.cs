@@ -1,0 +1,9 @@
+internal sealed partial class LinkComparer
+{
+    public enum LinkSortMode
+    {
+        Comparison,
+        TryInt,
+        TryDateTime
+    }
+}
