@@ -9,7 +9,6 @@ using System.Threading;
 using System.Xml;
 using System.IO;
 
-[System.Reflection.DefaultMember("Item")]
 public sealed class Catalog
 {
     public sealed class FieldFilter
@@ -183,8 +182,7 @@ public sealed class Catalog
         Monitor.Enter(entries);
         try
         {
-            string g = guid;
-            e = entries.ContainsKey(g) ? entries[guid] : null;
+            e = entries.ContainsKey(guid) ? entries[guid] : null;
         }
         finally
         {
@@ -202,9 +200,7 @@ public sealed class Catalog
         Monitor.Enter(entries);
         try
         {
-            string g = guid;
-
-            if (g != e.GetKey())
+            if (guid != e.GetKey())
                 throw new Exception(Localizer.GetString(910207809));
 
             bool exists = entries.ContainsKey(guid);
@@ -265,9 +261,7 @@ public sealed class Catalog
         try
         {
             e = null;
-            string g = guid;
-
-            if (entries.ContainsKey(g))
+            if (entries.ContainsKey(guid))
             {
                 e = entries[guid];
 

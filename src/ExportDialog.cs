@@ -449,7 +449,7 @@ public sealed class ExportDialog : BaseForm
 		DateTime jetzt = DateTime.Now;
 
 		//Auf 250 Millisekunden warten
-		if (jetzt > this.letzteSuchfeldAenderung.AddMilliseconds((double)250))
+		if (jetzt > this.letzteSuchfeldAenderung.AddMilliseconds(250))
 		{
 			this.sucheAusstehend = false;
 			this.suchergebnisse_initalisieren();
@@ -834,7 +834,7 @@ public sealed class ExportDialog : BaseForm
 		// clearSearch
 		// 
 		this.clearSearch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-		this.clearSearch.BackgroundImage = (System.Drawing.Image)Resources.GetClearImage();
+		this.clearSearch.BackgroundImage = Resources.GetClearImage();
 		this.clearSearch.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 		this.clearSearch.Location = new System.Drawing.Point(258, 40);
 		this.clearSearch.Name = Localizer.GetString(910209481);

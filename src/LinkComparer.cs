@@ -22,8 +22,7 @@ internal sealed partial class LinkComparer : IComparer {
     }
 
     public int Compare( object x, object y ) {
-        ListViewItem.ListViewSubItemCollection sub1 = (( ListViewItem )x).SubItems;
-        string s1 = sub1[this.column].Text;
+        string s1 = (( ListViewItem )x).SubItems[this.column].Text;
         string s2 = (( ListViewItem )y).SubItems[this.column].Text;
 
         int retVal;

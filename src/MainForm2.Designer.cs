@@ -80,7 +80,7 @@ partial class MainForm2
         // frmMain
         // 
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-        this.BackgroundImage = ((System.Drawing.Image) (Resources.GetBackgroundImage()));
+        this.BackgroundImage = Resources.GetBackgroundImage();
         this.ClientSize = new System.Drawing.Size(320, 297);
         this.ControlBox = false;
         this.Controls.Add(this.btn_More);
@@ -88,7 +88,7 @@ partial class MainForm2
         this.Controls.Add(this.lnk_Info);
         this.Font = new System.Drawing.Font(Localizer.GetString(910209677), 9.75F, System.Drawing.FontStyle.Regular,
             System.Drawing.GraphicsUnit.Point, ((byte) (0)));
-        this.Icon = ((System.Drawing.Icon) (Resources.GetIcon()));
+        this.Icon = Resources.GetIcon();
         this.MinimumSize = new System.Drawing.Size(298, 250);
         this.Name = Localizer.GetString(910206750);
         this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;

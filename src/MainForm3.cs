@@ -364,7 +364,7 @@ public sealed class MainForm3 : BaseForm
     {
         // Opens modally and blocks this window until the dialog closes. The timer keeps ticking
         // meanwhile.
-        DialogResult result = new MainForm2().ShowDialog();
+        new MainForm2().ShowDialog();
 
     } // method 
 
@@ -399,9 +399,7 @@ public sealed class MainForm3 : BaseForm
         if (this.WindowState == FormWindowState.Minimized)
             return;
 
-        Vault settings = Vault.GetInstance();
-
-        settings.SetLauncherLocation(this.Location);
+        Vault.GetInstance().SetLauncherLocation(this.Location);
     } // method 
 
 

@@ -393,8 +393,7 @@ public sealed class SaveDialog : BaseForm {
 			this.rightList.Invalidate();
 		};
 		this.rightList.RetrieveVirtualItem += delegate (object sender, RetrieveVirtualItemEventArgs e) {
-			int index = e.ItemIndex;
-			if (index < this.rightRecords.Count) {
+			if (e.ItemIndex < this.rightRecords.Count) {
 				Record record = this.rightRecords[e.ItemIndex];
 				e.Item = new ListViewItem(new string[] {record.GetKey(), record.Get(Localizer.GetString(910209289))});
 				if (object.ReferenceEquals(record, this.rightMatch)) {

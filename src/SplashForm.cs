@@ -32,7 +32,7 @@ public sealed class SplashForm : Form
         ((ISupportInitialize)this.logo).BeginInit();
         this.SuspendLayout();
         this.logo.Dock = DockStyle.Fill;
-        this.logo.Image = (Image)Resources.GetSplashImage();
+        this.logo.Image = Resources.GetSplashImage();
         this.logo.Location = new Point(0, 0);
         this.logo.Name = Localizer.GetString(910206692);
         this.logo.Size = new Size(600, 450);

@@ -32,7 +32,6 @@ public sealed class WaitCursorScope : IDisposable
         var form = Form.ActiveForm;
         if (form != null)
         {
-            var handle = form.Handle;
             SendMessage(form.Handle, 0x20, form.Handle, (IntPtr)1);
         }
     }
