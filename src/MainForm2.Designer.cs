@@ -96,7 +96,7 @@ partial class MainForm2
         this.TopMost = true;
         this.Load += (sender, e) =>
         {
-            _css = lnk_Info.Text;
+            _template = lnk_Info.Text;
             UpdateHtml();
         };
         this.ResumeLayout(false);

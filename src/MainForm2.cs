@@ -17,7 +17,7 @@ public sealed partial class MainForm2 : Form
     /// Template text of the info label as loaded, placeholders still in it. It is captured once on
     /// Load so every UpdateHtml call starts again from the unfilled template.
     /// </summary>
-    private string _css;
+    private string _template;
 
     /// <summary>
     /// Read as pairs: an even slot holds the credit text shown, the next odd slot holds the link
@@ -94,7 +94,7 @@ public sealed partial class MainForm2 : Form
     {
         {
             // ReSharper disable PossibleNullReferenceException
-            lnk_Info.Text = _css;
+            lnk_Info.Text = _template;
             // Required because this runs again after the registration dialog. Without it, stale
             // ranges from the earlier text would stay.
             lnk_Info.Links.Clear();
